@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class JumpButton : EventTrigger {
+    private EventTrigger button;
+    private CharacterController characterController;
+    private void Start()
+    {
+        List<GameObject> players = new List<GameObject>();
+        players.AddRange(GameObject.FindGameObjectsWithTag("Player"));
+        GameObject player = GameController.instance.player;
+        characterController = player.GetComponent<CharacterController>();
+    }
+
+    public override void OnPointerDown(PointerEventData eventData)
+    {
+        if (characterController == null)
+        {
+            characterController = GameController.instance.player.GetComponent<CharacterController>();
+        }
+        characterController.DelayJump();
+    }
+}

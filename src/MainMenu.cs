@@ -1,0 +1,158 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+using SmartLocalization;
+using UnityEngine.SceneManagement;
+
+public class MainMenu : MonoBehaviour 
+{
+	#region Variables:
+
+	public enum MainMenuPanels
+	{
+		Main,
+		Arena,
+		Settings,
+		Exit,
+		Levels
+	};
+
+	public MainMenuPanels currentPanel;
+	private GameObject currentActivedPanel;
+
+
+	[Header("Panels:")]
+	[SerializeField]
+	private GameObject mainPanel;
+	[SerializeField]
+	private GameObject exitPanel;
+	[SerializeField]
+	private GameObject levelsPanel;
+	[SerializeField]
+	private GameObject garderobePanel;
+	[SerializeField]
+	private InputField inputField;
+	[SerializeField]
+	private Text coins;
+	[SerializeField]
+	private Text rounds;
+
+	private FadeGroup mainMenuFade, garderobeFade;
+
+	private bool allowChangePanel = true;
+
+	#endregion
+
+	#region Unity Lifecycle:
+
+	private void Start () 
+	{
+		currentActivedPanel = mainPanel;
+		Time.timeScale = 1;
+		inputField.text = PlayerPrefs.GetString("Nickname");
+		coins.text = PlayerPrefs.GetInt("Money") + string.Empty;
+		rounds.text = PlayerPrefs.GetInt("Rounds") + string.Empty;
+
+		mainMenuFade = mainPanel.GetComponent<FadeGroup>();
+		garderobeFade = garderobePanel.GetComponent<FadeGroup>();
+	}
+
+	#endregion
+
+	#region Methods:
+
+	public void ChangePanel(MainMenuPanels panel)
+	{
+		if (allowChangePanel)
+			StartCoroutine(IChangePanel(panel));
+	}
+
+	#endregion
+
+	#region Corutine:
+
+	private IEnumerator IChangePanel(MainMenuPanels panel)
+	{
+		allowChangePanel = false;
+		currentActivedPanel.GetComponent<Animator>().Play("Hide");
+		GameObject nextPanel = GetPanel(panel);
+		nextPanel.SetActive(true);
+		nextPanel.GetComponent<Animator>().Play("Show");
+
+		yield return new WaitForSeconds(1);
+
+		currentActivedPanel.SetActive(false);
+		currentActivedPanel = nextPanel;
+		allowChangePanel = true;
+	}
+	#endregion
+
+	#region Get\Set:
+	private GameObject GetPanel(MainMenuPanels panel)
+	{
+		switch (panel)
+		{
+			case MainMenuPanels.Main:
+				return mainPanel;
+			case MainMenuPanels.Arena:
+				return exitPanel;
+			case MainMenuPanels.Levels:
+				return levelsPanel;
+			default:
+				return mainPanel;
+		}
+	}
+	#endregion
+
+	#region Buttons:
+	public void OpenSettings()
+	{
+		ChangePanel(MainMenuPanels.Settings);
+	}
+
+	public void OpenGarderobe()
+	{
+		garderobePanel.SetActive(true);
+		mainMenuFade.Fade(0.02f);
+		garderobeFade.UnFade(0.02f);
+	}
+
+	public void CloseGarderobe()
+	{
+		mainMenuFade.UnFade(0.02f);
+		garderobeFade.Fade(0.02f);
+	}
+
+	public void OpenMainMenu()
+	{
+		ChangePanel(MainMenuPanels.Main);
+	}
+
+	public void OpenExit()
+	{
+		ChangePanel(MainMenuPanels.Exit);
+	}
+
+	public void ConfirmExit()
+	{
+		Application.Quit();
+	}
+
+	public void LoadArena()
+	{
+		StartCoroutine(ILoadArena());
+	}
+
+	public IEnumerator ILoadArena()
+	{
+		Loading.instance.Show();
+		yield return new WaitForSeconds(1.2f);
+		SceneManager.LoadScene("GameLevel");
+	}
+
+	public void SaveNickName(string nick)
+	{
+		PlayerPrefs.SetString("Nickname", inputField.text);
+	}
+	#endregion
+}

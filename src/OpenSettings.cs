@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class OpenSettings : MonoBehaviour {
+   public void OnClick()
+   {
+       NewMainMenu.instance.OpenSettings();
+   }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class OpenShop : MonoBehaviour {
+    public void OnClick()
+    {
+        NewMainMenu.instance.OpenShop();
+    }
+}

@@ -1,0 +1,27 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Photon;
+
+
+public class PlayersCount : MonoBehaviour 
+{
+    private Text label;
+
+    private void Awake()
+    {
+        label = GetComponent<Text>();
+        StartCoroutine(GetPlayerList());
+    }
+
+    private IEnumerator GetPlayerList()
+    {
+        while (true)
+        {
+            yield return new WaitForSeconds(2.5f);
+            Debug.Log(PhotonNetwork.countOfPlayers);
+            label.text = "Players: " + PhotonNetwork.countOfPlayers;
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class QuestController : MonoBehaviour
+{
+    public static QuestController instance;
+
+    [SerializeField] private List<QuestItem> questsItems = new List<QuestItem>();
+    [SerializeField] private Text nextQuestLabel;
+
+    void Awake()
+    {
+        instance = this;
+        if (string.IsNullOrEmpty(PlayerPrefs.GetString("LastQuestsDate")))
+        {
+            PlayerPrefs.SetString("LastQuestsDate", System.DateTime.Now.ToString());
+        }
+        UpdateUI();
+    }
+
+    public void UpdateUI()
+    {
+        foreach (var item in questsItems)
+        {
+            item.UpdateUI();
+        }
+    }
+
+    private void Update()
+    {
+        var currentTime = System.DateTime.Now;
+        var lastTime = System.DateTime.Parse(PlayerPrefs.GetString("LastQuestsDate"));
+        var dif = currentTime - lastTime;
+        if ((currentTime - lastTime).Days > 1)
+        {
+            PlayerPrefs.SetString("LastQuestsDate", currentTime.ToString());
+            for (int i = 0; i < questsItems.Count; i++)
+			{
+                questsItems[i].UpdateUI();
+			}
+        }
+        nextQuestLabel.text = "Next after " + (23 - dif.Hours) + ":" + (59 - dif.Minutes) + ":" + (59 - dif.Seconds);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class QuestsButton : MonoBehaviour
+{
+    public void OnClick()
+    {
+        NewMainMenu.instance.OpenQuests();
+    }
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class Rocket : MonoBehaviour {
+	public LayerMask damagedLayers;
+	public Nickname owner;
+	
+	void OnCollisionEnter2D (Collision2D collision) {
+        GameCamera.instance.Shake(20f);
+		PoolManager.ReleaseObject (gameObject);
+		Collider2D[] colls = Physics2D.OverlapCircleAll (transform.position, 5);
+		
+		GameObject boom = PoolManager.SpawnObject (Resources.Load<GameObject> ("Effects/Explosion"));
+		boom.transform.position = transform.position;
+
+		foreach (var c in colls) {
+			var explodable = c.gameObject.GetComponent<Explodable> ();
+			if (explodable != null) {
+				explodable.fragmentInEditor ();
+				explodable.explode ();
+			}
+			var charact = c.gameObject.transform.root;
+			var characts = charact.GetComponent<CharacterParams> ();
+			if (characts != null) {
+				characts.Damage(10,owner);
+				GameObject playerHit = PoolManager.SpawnObject (Resources.Load<GameObject>("Effects/PlayerHit"));
+				playerHit.transform.position = c.transform.position;
+
+				var main = playerHit.GetComponent<ParticleSystem>().main;
+				main.startColor = charact.GetComponent<CharacterColor> ().characterColor;
+			}
+		}
+		
+		colls = Physics2D.OverlapCircleAll (transform.position, 5);
+		foreach (var c in colls) {
+			if (c.name.Contains ("piece")) {
+				var rb=c.GetComponent<Rigidbody2D>();
+				rb.AddExplosionForce (5000f, transform.position, 5f);
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RouleteButton : MonoBehaviour
+{
+    public void Open()
+    {
+        NewMainMenu.instance.OpenRoulete();
+    }
+}

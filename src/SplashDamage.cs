@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class SplashDamage : MonoBehaviour
+{
+    public Nickname owner;
+
+    public void Start()
+    {
+        Collider2D[] hitColliders = Physics2D.OverlapCircleAll(transform.position, 5f);
+
+        for (int i = 0; i < hitColliders.Length; i++)
+        {
+            var hit = hitColliders[i].gameObject;
+
+            Transform root = hit.transform.root;
+            CharacterParams parameters = root.GetComponent<CharacterParams>();
+
+            if (root.gameObject == owner.gameObject)
+                continue;
+
+            if (parameters != null)
+            {
+                parameters.Damage(30, owner);
+
+                var bullethit = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/PlayerHit"));
+                bullethit.transform.position = hitColliders[i].transform.position;
+                var main = bullethit.GetComponent<ParticleSystem>().main;
+                main.startColor = root.GetComponent<CharacterColor>().characterColor;
+            }
+        }
+    }
+}
