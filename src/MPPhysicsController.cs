@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// Outside the MPLobby scene, freezes the character and glides it to its spawn point. In the lobby,
 /// physics stays on.
 /// </summary>
-public class MPPhysicsController : Photon.MonoBehaviour
+public class MPPhysicsController : PhysicsController
 {
     [SerializeField] bool isBot;
     [SerializeField] public bool autoDisablePhysics;

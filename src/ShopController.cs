@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Drives the three shop tabs. Only one panel is active at a time, and the chosen tab's label is

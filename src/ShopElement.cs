@@ -1,7 +1,6 @@
 using System;
 using garlavio.ad;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 public class ShopElement : MonoBehaviour

@@ -2,7 +2,6 @@ using System;
 using garlavio.ad;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// One skin card in the shop. The skin counts as owned once "Skin_&lt;object name&gt;" is 1, so the
