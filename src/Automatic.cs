@@ -112,6 +112,7 @@ public class Automatic : Weapon
         allowPickUp = true;
         used = false;
         allowShoot = false;
+        ownerWeapons = null;
         pickUpTrigger.SetActive(true);
         gameObject.layer = LayerMask.NameToLayer("Weapon");
         transform.SetParent(LevelChanger.instance.currentLevel.transform, true);

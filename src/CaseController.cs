@@ -37,16 +37,16 @@ public class CaseController : MonoBehaviour
             if ((currentTime - lastTime).TotalHours > 6)
             {
                 PlayerPrefs.SetString("LastCaseDate", currentTime.ToString());
-                UpdateUI();
                 availableCases++;
                 if (availableCases > 1)
                 {
                     availableCases = 1;
                 }
                 PlayerPrefs.SetInt("Cases", availableCases);
+                UpdateUI();
             }
             nextBonusTimerInRoulete.SetActive(true);
-            nextBonusLabel.text = string.Empty + (6 - dif.Hours) + ":" + (59 - dif.Minutes) + ":" + (59 - dif.Seconds);
+            nextBonusLabel.text = string.Empty + (5 - dif.Hours) + ":" + (59 - dif.Minutes) + ":" + (59 - dif.Seconds);
         }
         else
         {
@@ -91,7 +91,6 @@ public class CaseController : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         rouletePanel.GetComponent<RouleteController>().StartRoulete();
 
-        availableCases--;
         PlayerPrefs.SetInt("Cases", availableCases);
         UpdateUI();
     }

@@ -41,7 +41,7 @@ public class CharacterParams : MonoBehaviour
 			if (!isDeath) {
 				Death ();
 				PlayerPrefs.SetInt ("Kills", PlayerPrefs.GetInt ("Kills") + 1);
-				damager.kills++;
+				if (damager != null) damager.kills++;
 			}
 		}
 	}

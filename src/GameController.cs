@@ -354,8 +354,8 @@ public class GameController : MonoBehaviour
         {
             if (levelID == 999)
             {
-                currentLevelID++;
                 levelChanger.idLevel = currentLevelID;
+                currentLevelID = levelChanger.idLevel = levelChanger.GetNextLevel();
                 levelChanger.ChangeLevel();
             }
             else

@@ -202,7 +202,7 @@ public class GameEndUI : MonoBehaviour {
         {
             nextLevelButton.SetActive(false);
             restartLevelButton.SetActive(false);
-            PlayerPrefs.SetInt("Diamond", PlayerPrefs.GetInt("Diamond") + getedMoney);
+            PlayerPrefs.SetInt("Diamonds", PlayerPrefs.GetInt("Diamonds") + getedMoney);
             diamond.gameObject.SetActive(true);
         } else
         {
@@ -228,7 +228,7 @@ public class GameEndUI : MonoBehaviour {
                     getedMoney += 12;
                     getedMoney *= doubleState;
                     score.text = getedMoney + "";
-                    PlayerPrefs.SetInt("Money",PlayerPrefs.GetInt("Money") + (getedMoney/doubleState));
+                    PlayerPrefs.SetInt("Money",PlayerPrefs.GetInt("Money") + getedMoney - getedMoney / doubleState);
                     PlayerPrefs.SetInt("MutlMoney",PlayerPrefs.GetInt("MutlMoney")+1);
 
                     if (PlayerPrefs.GetInt("MutlMoney") > 9)

@@ -25,7 +25,7 @@ public class GetCoins : MonoBehaviour
         videoGet.SetActive(true);
     }
 
-    void GetVideo()
+    public void GetVideo()
     {
         UIShop.instance.UpdateUI();
         AdsMaster.ShowReward(

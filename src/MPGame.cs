@@ -192,7 +192,6 @@ public class MPGame : Photon.MonoBehaviour
             gameTimer.text = string.Format("{0}:{1:00}", (int)(30f - gameTime) / 60, (int)(30f - gameTime) % 60);
             if (gameTime >= 30f)
             {
-                gameTime = 0f;
                 if (PhotonNetwork.isMasterClient)
                 {
                     photonView.RPC("RPCEndLevel", PhotonTargets.AllBuffered);

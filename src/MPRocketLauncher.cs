@@ -40,7 +40,7 @@ public class MPRocketLauncher : Weapon
 		}
 		var rocket = PoolManager.SpawnObject((GameObject)Resources.Load("Weapons/Rocket"));
 		rocket.transform.position = shootingPos.position;
-		rocket.GetComponent<Bullet>().owner = owner.GetComponent<Nickname>();
+		rocket.GetComponent<Rocket>().owner = owner.GetComponent<Nickname>();
 
 		var rocketRB = rocket.GetComponent<Rigidbody2D>();
 		Physics2D.IgnoreCollision(rocketRB.GetComponent<Collider2D>(), GetComponent<Collider2D>());

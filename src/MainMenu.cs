@@ -94,7 +94,7 @@ public class MainMenu : MonoBehaviour
 		{
 			case MainMenuPanels.Main:
 				return mainPanel;
-			case MainMenuPanels.Arena:
+			case MainMenuPanels.Exit:
 				return exitPanel;
 			case MainMenuPanels.Levels:
 				return levelsPanel;

@@ -10,7 +10,7 @@ public class PickupTrigger : MonoBehaviour
         {
             CharacterParams parms = collision.gameObject.transform.root.GetComponent<CharacterParams>();
             if (parms != null && parms.isDeath) return;
-            weapon.OnTrigger(collision.gameObject);
+            weapon.OnTrigger(collision.gameObject.transform.root.gameObject);
         }
     }
 }

@@ -32,12 +32,12 @@ public class QuestController : MonoBehaviour
         var currentTime = System.DateTime.Now;
         var lastTime = System.DateTime.Parse(PlayerPrefs.GetString("LastQuestsDate"));
         var dif = currentTime - lastTime;
-        if ((currentTime - lastTime).Days > 1)
+        if ((currentTime - lastTime).Days >= 1)
         {
             PlayerPrefs.SetString("LastQuestsDate", currentTime.ToString());
             for (int i = 0; i < questsItems.Count; i++)
 			{
-                questsItems[i].UpdateUI();
+                questsItems[i].Revoke();
 			}
         }
         nextQuestLabel.text = "Next after " + (23 - dif.Hours) + ":" + (59 - dif.Minutes) + ":" + (59 - dif.Seconds);

@@ -48,7 +48,7 @@ public class QuestItem : MonoBehaviour {
         UpdateUI();
     }
 
-    private void Revoke()
+    public void Revoke()
     {
         PlayerPrefs.SetInt(questID, 0);
         PlayerPrefs.SetInt(questID + "_collect", 0);

@@ -37,7 +37,7 @@ public class RocketLauncher : Weapon {
 		}
 		GameObject bullet= PoolManager.SpawnObject (Resources.Load<GameObject> ("Weapons/Rocket"));
 		bullet.transform.position = shootingPos.position;
-		bullet.GetComponent<Bullet> ().owner = owner.GetComponent<Nickname>();
+		bullet.GetComponent<Rocket> ().owner = owner.GetComponent<Nickname>();
 		Rigidbody2D rigid = bullet.GetComponent<Rigidbody2D> ();
 		
 		Physics2D.IgnoreCollision (rigid.GetComponent<Collider2D> (), GetComponent<Collider2D> ());

@@ -17,7 +17,7 @@ public class RouteleTimer : MonoBehaviour
 
         if (cases < 1)
         {
-            timerText.text =  "" + (6 - timespan.Hours) + ":" + (59 - timespan.Minutes) + ":" + (59 - timespan.Seconds);
+            timerText.text =  "" + (5 - timespan.Hours) + ":" + (59 - timespan.Minutes) + ":" + (59 - timespan.Seconds);
         }
         else
         {

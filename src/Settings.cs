@@ -96,6 +96,7 @@ public class Settings : MonoBehaviour
 		}
 
 		var color = activedButton.colors;
+		normalColor = color.normalColor;
 		color.normalColor = Color.gray;
 		color.highlightedColor = Color.gray;
 		activedButton.colors = color;

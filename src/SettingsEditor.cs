@@ -15,19 +15,12 @@ public class SettingsEditor : MonoBehaviour
 
     private void Start()
     {
-        effectToogle.isOn = PlayerPrefs.GetInt("Effects") == 0 ? true : false;
+        effectToogle.isOn = GameSettings.Instance.effects;
     }
 
     public void ChangeEffects()
     {
-        if (effectToogle.isOn)
-        {
-            PlayerPrefs.SetInt("Effects", 1);
-        }
-        else
-        {
-            PlayerPrefs.SetInt("Effects", 0);
-        }
+        GameSettings.Instance.OnEffects(effectToogle.isOn);
     }
 
     public void CloseSettings()

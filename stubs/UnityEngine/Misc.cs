@@ -61,7 +61,6 @@ namespace UnityEngine
             {
                 Errors.Clear();
             }
-            Echo = true;
         }
 
         private static string Format(object message)
