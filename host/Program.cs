@@ -1,7 +1,7 @@
 // The host: does Unity's part for the game in src/. It builds the scenes in code, runs the frame loop and feeds
 // typed commands to it. Commands: a key name (Escape, O, L, G, Space, ...) presses that key for one frame,
-// `click NAME` clicks a button, `axis X Y` sets the movement axes and joysticks, `wait SECONDS` runs the game that
-// long, `show` prints the visible texts and panels, `quit` ends. `--frames N` runs N frames and exits;
+// `click NAME` clicks a button, `type NAME TEXT` types into an input field, `axis X Y` sets the movement axes and
+// joysticks, `wait SECONDS` runs the game that long, `show` prints the visible texts and panels, `quit` ends. `--frames N` runs N frames and exits;
 // `--prefs FILE` names the PlayerPrefs file (default prefs.txt in the current folder).
 using System;
 using System.Collections.Concurrent;
@@ -64,6 +64,13 @@ public static class Program
                 return;
             case "wait": Engine.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); return;
             case "click": Engine.Click(rest); break;
+            case "type":
+                string[] nameText = rest.Split(' ', 2);
+                var field = GameObject.Find(nameText[0])?.GetComponent<UnityEngine.UI.InputField>();
+                if (field == null) { Console.WriteLine("type: no input field " + nameText[0]); break; }
+                field.text = nameText.Length > 1 ? nameText[1] : "";
+                field.onEndEdit.Invoke(field.text);
+                break;
             case "axis":
                 var xy = rest.Split(' ');
                 float x = float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture);

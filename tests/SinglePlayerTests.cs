@@ -384,7 +384,7 @@ public class SinglePlayerTests
         Assert.Same(Parts(bot).rightHandUpper.transform, gun.transform.parent);
         Engine.Run(0.5f);
         var bullet = Object.FindObjectsOfType<Bullet>().FirstOrDefault();
-        Assert.NotNull(bullet);
+        Assert.Same(bot.GetComponent<Nickname>(), bullet.owner);
 
         Engine.Call(bullet, "OnCollisionEnter2D", Hit(Body(me)));
         Assert.Equal(175, Params(me).health);
