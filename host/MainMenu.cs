@@ -68,7 +68,7 @@ public static partial class Boot
         tutorial.AddComponent<CanvasGroup>();
         B.Button("TutorialCloseButton", tutorial.transform, tutorial.AddComponent<TutorialUI>().CloseTutorial, "OK");
 
-        var timerText = B.Text("TimerText", canvas);
+        var timer = B.Timer(canvas);
         var pauseButton = B.Button("PauseButton", canvas, gc.Pause, "II").gameObject;
         pauseButton.SetActive(false);
         var pausePanel = B.Go("PausePanel", canvas);
@@ -91,18 +91,11 @@ public static partial class Boot
             .Set("winColor", Color.green).Set("loseColor", Color.red).Set("drawColor", Color.yellow);
         B.Button("MenuButton", e, geu.MainMenu, "Menu");
 
-        var win = B.Panel("WinText", canvas, false);
-        var winLabel = B.Text("WinLabel", win.transform);
-        B.Animator(winLabel.gameObject);
-        win.gameObject.AddComponent<WinText>().Set("textField", winLabel);
-        var loading = B.Go("Loading", canvas);
-        loading.AddComponent<Animator>();
-        B.Add<RawImage>("LoadingImage", loading.transform);
-        loading.AddComponent<Loading>();
+        B.WinText(canvas);
+        B.Loading(canvas);
 
         gc.Set("levelChanger", levelChanger).Set("GameUI", gameUI).Set("pauseButton", pauseButton).Set("pausePanel", pausePanel)
-            .Set("timer", B.Add<Timer>("Timer", canvas).Set("timerText", timerText).Set("timerAnimator", B.Animator(timerText.gameObject))
-                .Set("numberColor", Color.white).Set("goColor", Color.green))
+            .Set("timer", timer)
             .Set("gameTimer", B.Text("GameTimer", canvas)).Set("roundsText", B.Text("RoundsText", canvas)).Set("moneyText", B.Text("MoneyText", canvas));
         gc.gameEndUI = geu;
 

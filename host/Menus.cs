@@ -12,7 +12,7 @@ public static partial class Boot
         Engine.RegisterScene("GameLevel", () =>
         {
             B.Add<Loader>("Loader");
-            MpLoading(B.Go("Canvas").transform);
+            B.Loading(B.Go("Canvas").transform);
         });
     }
 
@@ -44,7 +44,7 @@ public static partial class Boot
         for (int i = 1; i <= 5; i++) B.Button("HalloweenLevel" + i, halloween.transform, null, "" + i);
         list.Set("levelsContent", content).Set("halloweenLevels", halloween);
 
-        MpLoading(ui);
+        B.Loading(ui);
         var ours = B.Add<OurGames>("OurGames", ui);
         ours.ourGames = B.Go("OurGamesPanel", ours.transform);
         ours.ourGamesRus = B.Go("OurGamesRusPanel", ours.transform);

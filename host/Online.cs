@@ -13,7 +13,7 @@ public static partial class Boot
             var ui = B.Go("Canvas").transform;
             B.Add<MPMainMenu>("MPMainMenu", ui).Set("roomName", B.Add<InputField>("RoomName", ui)).Set("isOpen", B.Toggle("IsOpen", ui));
             B.Text("PlayersCount", ui).gameObject.AddComponent<PlayersCount>();
-            MpLoading(ui);
+            B.Loading(ui);
         });
         Engine.RegisterScene("MPLobby", () =>
         {
@@ -25,10 +25,10 @@ public static partial class Boot
             var gameUI = B.Panel("GameUI", ui, false);
             var timerLabel = B.Text("TimerLabel", ui, "STARTING");
             timerLabel.gameObject.SetActive(false);
-            lobby.Set("timerLabel", timerLabel).Set("waitingPlayers", B.Text("WaitingPlayers", ui)).Set("timer", MpTimer(ui))
+            lobby.Set("timerLabel", timerLabel).Set("waitingPlayers", B.Text("WaitingPlayers", ui)).Set("timer", B.Timer(ui))
                 .Set("gameTimer", B.Text("GameTimer", ui)).Set("gameUI", gameUI).Set("joyStick", B.Add<SimpleJoystick>("Joystick", gameUI.transform));
             B.Add<MPJumpButton>("JumpButton", gameUI.transform);
-            MpLoading(ui);
+            B.Loading(ui);
         });
         Engine.RegisterScene("MPLevel_1", () =>
         {
@@ -49,19 +49,16 @@ public static partial class Boot
             pause.SetActive(false);
             game.leaderBoard = B.Add<GridLayoutGroup>("LeaderBoard", ui).gameObject;
             game.leaderBoardText = Prefabs.LeaderboardText;
-            game.Set("timer", MpTimer(ui)).Set("gameTimer", B.Text("GameTimer", ui)).Set("gameUI", gameUI).Set("pausePanel", pause)
+            game.Set("timer", B.Timer(ui)).Set("gameTimer", B.Text("GameTimer", ui)).Set("gameUI", gameUI).Set("pausePanel", pause)
                 .Set("loadingPlayers", B.Text("LoadingPlayers", ui, "WAITING FOR PLAYERS").gameObject).Set("nextLevelName", "MPLeaderboard")
                 .Set("joyStick", B.Add<SimpleJoystick>("Joystick", gameUI.transform));
             var changer = B.Add<MPLevelChanger>("MPLevelChanger");
             changer.levels = new List<LevelInfo>(Prefabs.MPLevels);
             changer.currentLevel = level;
             changer.Set("mainMenuLevel", Prefabs.MenuLevel).Set("backgroundSprite", B.Add<SpriteRenderer>("Background"));
-            var win = B.Panel("WinText", ui, false);
-            var winLabel = B.Text("WinLabel", win.transform);
-            B.Animator(winLabel.gameObject);
-            win.gameObject.AddComponent<WinText>().Set("textField", winLabel);
+            B.WinText(ui);
             B.Add<MPJumpButton>("JumpButton", gameUI.transform);
-            MpLoading(ui);
+            B.Loading(ui);
         });
         Engine.RegisterScene("MPLeaderboard", () =>
         {
@@ -72,21 +69,7 @@ public static partial class Boot
             board.multMoney = B.Button("DoubleMoneyButton", ui, board.MultMoney, "x2").gameObject;
             board.money = B.Text("Money", ui);
             B.Button("MainMenuButton", ui, board.MainMenu, "MENU");
-            MpLoading(ui);
+            B.Loading(ui);
         });
-    }
-
-    static Loading MpLoading(Transform ui)
-    {
-        var loading = B.Add<Loading>("Loading", ui);
-        B.Animator(loading.gameObject);
-        return loading;
-    }
-
-    static Timer MpTimer(Transform ui)
-    {
-        var timer = B.Add<Timer>("Timer", ui);
-        var text = B.Text("TimerText", timer.transform);
-        return timer.Set("timerText", text).Set("timerAnimator", B.Animator(text.gameObject)).Set("numberColor", Color.white).Set("goColor", Color.green);
     }
 }
