@@ -80,8 +80,6 @@ namespace UnityEngine
     {
         public Shader shader;
         public Color color = Color.white;
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
         public Material(Shader shader)
         {
@@ -93,30 +91,6 @@ namespace UnityEngine
             shader = source.shader;
             color = source.color;
             name = source.name;
-            floats = new Dictionary<string, float>(source.floats);
-            colors = new Dictionary<string, Color>(source.colors);
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            return floats.TryGetValue(name, out v) ? v : 0f;
-        }
-
-        public void SetColor(string name, Color value)
-        {
-            colors[name] = value;
-        }
-
-        public Color GetColor(string name)
-        {
-            Color v;
-            return colors.TryGetValue(name, out v) ? v : default(Color);
         }
     }
 
