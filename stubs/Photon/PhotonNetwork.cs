@@ -51,7 +51,6 @@ public static class PhotonNetwork
         }
     }
 
-    public static PhotonPlayer[] otherPlayers => System.Array.FindAll(playerList, p => !p.IsLocal);
 
     /// <summary>Players in all rooms of the server plus this client when it is on the master server.</summary>
     public static int countOfPlayers
@@ -73,7 +72,6 @@ public static class PhotonNetwork
 
     public static bool isMasterClient => inRoom && player.IsMasterClient;
 
-    public static PhotonPlayer masterClient => room == null ? null : room.Find(room.masterId);
 
     /// <summary>Connects; next frame OnConnectedToPhoton, then OnConnectedToMaster (or OnJoinedLobby).</summary>
     public static bool ConnectUsingSettings(string gameVersion)

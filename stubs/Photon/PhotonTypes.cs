@@ -275,9 +275,4 @@ public static class ScoreExtensions
     {
         player.SetCustomProperties(new Hashtable { { "score", newScore } });
     }
-
-    public static void AddScore(this PhotonPlayer player, int scoreToAddToCurrent)
-    {
-        player.SetScore(player.GetScore() + scoreToAddToCurrent);
-    }
 }

@@ -214,11 +214,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            var all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
     }
 
     public class Component : Object
@@ -268,10 +263,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, null, routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
-        public void CancelInvoke() => Engine.CancelInvokes(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -359,15 +350,6 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public int GetSiblingIndex() => parentRef == null ? 0 : parentRef.children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentRef == null) return;
-            parentRef.children.Remove(this);
-            parentRef.children.Insert(Math.Min(index, parentRef.children.Count), this);
-        }
-
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 }

@@ -379,12 +379,6 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour mb, string method, float delay) => invokes.Add((mb, method, Time.time + delay));
 
-        internal static void CancelInvokes(MonoBehaviour mb, string method) =>
-            invokes.RemoveAll(i => ReferenceEquals(i.mb, mb) && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-            invokes.Exists(i => ReferenceEquals(i.mb, mb) && i.method == method);
-
         static void RunInvokes()
         {
             foreach (var inv in invokes.ToArray())

@@ -19,7 +19,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKey(KeyCode key) => down.Contains(key) || held.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         internal static void Press(KeyCode key) => pressed.Add(key);
 

@@ -426,26 +426,6 @@ namespace UnityEngine
         {
             return System.Array.IndexOf(names, layerName);
         }
-
-        /// <summary>"" for an unnamed layer.</summary>
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0)
-                {
-                    mask |= 1 << layer;
-                }
-            }
-            return mask;
-        }
     }
 
     public struct GradientColorKey

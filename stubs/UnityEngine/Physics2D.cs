@@ -352,12 +352,6 @@ namespace UnityEngine
             return hits.Length > 0 ? hits[0] : default(RaycastHit2D);
         }
 
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers)
-        {
-            return CastAll(origin, direction, 0f, distance, layerMask);
-        }
-
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction,
             float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {

@@ -290,12 +290,6 @@ namespace UnityEngine
             float v;
             return floats.TryGetValue(name, out v) ? v : 0f;
         }
-
-        /// <summary>Sets the trigger; GetBool(name) then reads true.</summary>
-        public void SetTrigger(string name)
-        {
-            bools[name] = true;
-        }
     }
 
     public class Camera : Behaviour
