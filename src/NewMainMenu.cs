@@ -132,6 +132,7 @@ public class NewMainMenu : MonoBehaviour
 
 	public void OpenLevelSelector()
 	{
+		foreach (var button in levelSelector.GetComponentsInChildren<LevelButton>(true)) button.UpdateUI();
 		levelSelector.UnFade(0.1f);
 	}
 

@@ -63,6 +63,7 @@ public class Nickname : MonoBehaviour
 
     public void Reset()
     {
+        kills = 0;
         textMesh.text = nickName;
         if (charController.isAI)
         {

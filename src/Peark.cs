@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One power-up button. Its count is stored in PlayerPrefs under pearkID and loaded in Start.
+/// One power-up button. Its count is stored in PlayerPrefs under pearkID and loaded in Start and in Reset.
 /// </summary>
 public class Peark : MonoBehaviour
 {
@@ -29,6 +29,7 @@ public class Peark : MonoBehaviour
     public void Reset()
     {
         isUsed = false;
+        pearkCount = PlayerPrefs.GetInt(pearkID);
         UpdateUI();
     }
     

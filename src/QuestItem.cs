@@ -17,7 +17,7 @@ public class QuestItem : MonoBehaviour {
 
     void Awake()
     {
-        collectButton.onClick.AddListener(Collect);
+        collectButton.onClick.AddListener(UpdateUI);
         priceText.text = revard + string.Empty;
         UpdateUI();
     }

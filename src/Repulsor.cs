@@ -17,30 +17,29 @@ public class Repulsor : MonoBehaviour {
     }
 
 	private void OnCollisionEnter2D(Collision2D collision) {
-        if (GameSettings.Instance.effects)
-        {
-			if (((1 << collision.gameObject.layer) & damagedLayers) == 0) {
-				
+		if (((1 << collision.gameObject.layer) & damagedLayers) == 0) {
+			if (GameSettings.Instance.effects) {
 				GameObject sparks = PoolManager.SpawnObject(Resources.Load<GameObject>("Effects/Sparks"));
 				sparks.transform.position = collision.contacts[0].point;
 				sparks.transform.rotation = Quaternion.LookRotation(collision.contacts[0].point,
 					collision.contacts[0].normal);
                 sparks.transform.rotation *= Quaternion.Euler(180f, 0f, 0f);
-			} else {
-				
-				var acceptedPlayer = collision.gameObject.transform.root;
-				acceptedPlayer.GetComponent<CharacterParams>().Damage(25, owner);
-		     
-                var direction = collision.transform.position - transform.position;
-                
-                collision.gameObject.GetComponent<Rigidbody2D>().AddForce(direction * 10000f);
+			}
+		} else {
+			var acceptedPlayer = collision.gameObject.transform.root;
+			acceptedPlayer.GetComponent<CharacterParams>().Damage(25, owner);
+
+			var direction = collision.transform.position - transform.position;
+
+			collision.gameObject.GetComponent<Rigidbody2D>().AddForce(direction * 10000f);
+			if (GameSettings.Instance.effects) {
 				GameObject playerHit = PoolManager.SpawnObject(Resources.Load<GameObject>("Effects/PlayerHit"));
 				playerHit.transform.position = collision.contacts[0].point;
 				playerHit.transform.rotation = Quaternion.Euler(-test.eulerAngles.z, 90f, 0f);
 				var main = playerHit.GetComponent<ParticleSystem>().main;
 				main.startColor = acceptedPlayer.GetComponent<CharacterColor>().characterColor;
 			}
-        }
+		}
 		PoolManager.ReleaseObject(gameObject);
     }
 }

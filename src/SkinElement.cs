@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One skin card in the shop. The skin counts as owned once "Skin_&lt;object name&gt;" is 1, so the
-/// GameObject name is part of the save key and renaming it changes which saved progress is read.
+/// One skin card in the shop. The skin counts as owned once "Skin&lt;skinID&gt;" is 1, the key the wardrobe
+/// (UIShop) reads too. Ads watched for it are counted under "Skin_&lt;object name&gt;_videoWatch".
 /// </summary>
 public class SkinElement : MonoBehaviour
 {
@@ -56,7 +56,7 @@ public class SkinElement : MonoBehaviour
 
     public void UpdateUI()
     {
-        var watched = PlayerPrefs.GetInt("Skin_" + this.transform.name);
+        var watched = PlayerPrefs.GetInt("Skin" + skinID);
         
         // Free or owned skins show only the select button. Others show buy and both ad buttons
         // plus the ads still needed: needWatchVideo 3 with 1 watched shows 2.
@@ -105,7 +105,7 @@ public class SkinElement : MonoBehaviour
                 // card's selection state is redrawn.
                 if (watched + 1 >= needWatchVideo)
                 {
-                    PlayerPrefs.SetInt("Skin_" + this.transform.name, 1);
+                    PlayerPrefs.SetInt("Skin" + skinID, 1);
                     this.UpdateUI();
                     ShopController.instance.UpdateUI();
                 }
@@ -140,7 +140,7 @@ public class SkinElement : MonoBehaviour
         // The price is taken from "Money". If there is too little, nothing changes.
         if (money >= price)
         {
-            PlayerPrefs.SetInt("Skin_" + this.transform.name, 1);
+            PlayerPrefs.SetInt("Skin" + skinID, 1);
             PlayerPrefs.SetInt("Money",money - price);
             this.UpdateUI();
             ShopController.instance.UpdateUI();

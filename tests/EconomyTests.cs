@@ -58,6 +58,9 @@ public class EconomyTests
         Click("WatchSkin3");
         Assert.True(Go("SelectSkin3").activeSelf);
         Assert.Equal(100, Pref("Money"));
+        Engine.LoadScene("MainMenu_2");
+        Engine.Step(2);
+        Assert.Equal(1, Pref("Skin"));
     }
 
     [Fact]
@@ -78,7 +81,7 @@ public class EconomyTests
         Assert.Equal(0, Pref("Skin"));
         Assert.False(NewMainMenu.instance.isOneGame);
         Assert.True(Shown("ShopPanel"));
-        Assert.Equal(0, Pref("Skin_SkinCard2"));
+        Assert.Equal(0, Pref("Skin2"));
     }
 
     [Fact]
@@ -235,11 +238,14 @@ public class EconomyTests
         Open("QuestsButton");
         Assert.True(Shown("QuestsPanel"));
         Assert.Equal("2/3", Text("Quest1Progress"));
+        Click("Quest1Collect");
         Assert.Equal((0, 5), (Pref("Money"), Pref("Diamonds")));
         PlayerPrefs.SetInt("Quest1", 3);
         Open("QuestsButton");
         Open("QuestsButton");
         Assert.Equal("3/3", Text("Quest1Progress"));
+        Click("Quest1Collect");
+        Click("Quest2Collect");
         Assert.Equal((100, 5), (Pref("Money"), Pref("Diamonds")));
         Assert.StartsWith("Next after 23:59:", Text("NextQuestLabel"));
     }

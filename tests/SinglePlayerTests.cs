@@ -213,6 +213,12 @@ public class SinglePlayerTests
         Assert.Equal(0f, GameObject.Find("Stars").GetComponent<Image>().fillAmount);
         Assert.Equal(0, PlayerPrefs.GetInt("Level0"));
         Assert.Equal(2, PlayerPrefs.GetInt("Rounds"));
+
+        Assert.True(Engine.Click("RestartButton"));
+        WaitInGame();
+        Punch(Bot(2), GC.player, 20);
+        EndByClock();
+        Assert.Equal("24", Label("Score"));
         NoErrors();
     }
 
@@ -220,9 +226,14 @@ public class SinglePlayerTests
     public void J5_LevelButtonsUnlockAfterTheLevelBeforeIsWon_ClickStartsThatLevel_OldListOpensOpenedLevels()
     {
         Boot.Start(); Debug.Echo = false;
-        PlayerPrefs.SetFloat("LevelFilled0", 0.66f);
-        Launch(("Level0", 1));
+        Launch();
         Assert.False(Engine.Click("Level1Button"));
+        Assert.True(Engine.Click("LevelsButton"));
+        Engine.Run(0.5f);
+        Assert.False(Engine.Click("Level2Button"));
+        Assert.True(Engine.Click("LevelsCloseButton"));
+        PlayerPrefs.SetInt("Level0", 1);
+        PlayerPrefs.SetFloat("LevelFilled0", 0.66f);
         Assert.True(Engine.Click("LevelsButton"));
         Engine.Run(0.5f);
         Assert.True(Visible("LevelSelector"));
@@ -393,6 +404,7 @@ public class SinglePlayerTests
         Assert.Equal(me.GetComponent<CharacterColor>().characterColor, hit.main.startColor.color);
         Assert.NotEqual(Color.white, hit.main.startColor.color);
 
+        GameSettings.Instance.OnEffects(false);
         Engine.Call(Object.FindObjectsOfType<Bullet>().First(), "OnCollisionEnter2D", Hit(Body(bot)));
         Assert.Equal(175, Params(bot).health);
         Assert.Null(bot.GetComponent<CharacterWeapons>().weapon);
@@ -488,6 +500,13 @@ public class SinglePlayerTests
         Engine.Step(1);
         Assert.True(Params(b2).health < 500 && (500 - Params(b2).health) % 30 == 0);
         Assert.Equal(h1, Params(b1).health);
+
+        GameSettings.Instance.OnEffects(false);
+        h2 = Params(b2).health;
+        var levels = (System.Collections.Generic.List<LevelInfo>)LevelChanger.instance.Get("levels");
+        var repulsor = Object.Instantiate(levels[2].transform.Find("Repulsor").gameObject).GetComponent<Repulsor>();
+        Engine.Call(repulsor, "OnCollisionEnter2D", Hit(Body(b2)));
+        Assert.Equal(h2 - 25, Params(b2).health);
         NoErrors();
     }
 
@@ -517,14 +536,19 @@ public class SinglePlayerTests
         Assert.False(bubble.activeSelf);
 
         EndByClock();
+        PlayerPrefs.SetInt("Booster_Health", 1);
         Assert.True(Engine.Click("RestartButton"));
         WaitInGame();
         Assert.Equal(1, PlayerPrefs.GetInt("Booster_Shield"));
         Assert.True(Engine.Click("PerkBubble"));
         Params(GC.player).health = 50;
         Engine.Click("PerkHeal");
-        Assert.Equal(50, Params(GC.player).health);
-        Assert.Equal((0, 4), (PlayerPrefs.GetInt("Booster_Shield"), PlayerPrefs.GetInt("Quest3")));
+        Assert.Equal(200, Params(GC.player).health);
+        weapons = Active<Weapon>();
+        Engine.Click("PerkWeapon");
+        Engine.Step(1);
+        Assert.Equal(weapons, Active<Weapon>());
+        Assert.Equal((0, 0, 5), (PlayerPrefs.GetInt("Booster_Shield"), PlayerPrefs.GetInt("Booster_Health"), PlayerPrefs.GetInt("Quest3")));
         NoErrors();
     }
 }
