@@ -16,12 +16,14 @@ public static partial class Boot
         RegisterMenus();
     }
 
-    /// <summary>A fresh start: every object, pref, room and plug-in state forgotten, then the Preloader scene.</summary>
-    public static void Start()
+    /// <summary>A fresh start: every object, pref, room and plug-in state forgotten, the prefs read from prefsFile
+    /// (null keeps them in memory), then the first scene (the Preloader, or the one named, as Unity's editor plays the open scene).</summary>
+    public static void Start(string scene = "Preloader", string prefsFile = null)
     {
         Setup();
         Engine.Reset();
-        Engine.LoadScene("Preloader");
+        PlayerPrefs.FilePath = prefsFile;
+        Engine.LoadScene(scene);
     }
 
     static partial void RegisterPrefabs();

@@ -69,7 +69,7 @@ public static partial class Boot
         B.Button("TutorialCloseButton", tutorial.transform, tutorial.AddComponent<TutorialUI>().CloseTutorial, "OK");
 
         var timer = B.Timer(canvas);
-        var pauseButton = B.Button("PauseButton", canvas, gc.Pause, "II").gameObject;
+        var pauseButton = B.Button("PauseButton", ui, gc.Pause, "II").gameObject;
         pauseButton.SetActive(false);
         var pausePanel = B.Go("PausePanel", canvas);
         B.Button("ResumeButton", pausePanel.transform, gc.UnPause, "Resume");

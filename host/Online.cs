@@ -44,6 +44,7 @@ public static partial class Boot
             game.currentLevel = level;
             var gameUI = B.Panel("GameUI", ui, false);
             B.Button("PauseButton", gameUI.transform, game.Pause);
+            B.Button("PushButton", gameUI.transform, () => game.player.GetComponent<MPCharacterController>().Push(), "Push");
             var pause = B.Go("PausePanel", ui);
             B.Button("ResumePauseButton", pause.transform, game.ClosePause);
             pause.SetActive(false);

@@ -220,7 +220,7 @@ public static class Prefabs
         cp.damagedLayers = B.Mask(B.PlayerLayer);
         cp.worldLayers = B.Mask(B.WorldLayer);
         cp.Set("bubble", bubble);
-        root.AddComponent<CharacterWeapons>();
+        root.AddComponent<CharacterWeapons>().useAimJoystick = !isAI;
         root.AddComponent<Nickname>().Set("textMesh", r.Nick);
         root.AddComponent<CharacterGarderobe>().Set("masks", r.Masks).Set("bodys", r.Bodys).Set("pants", r.Pants);
         root.AddComponent<CharacterColor>().characterColor = color;
