@@ -184,7 +184,7 @@ public class SinglePlayerTests
     }
 
     [Fact]
-    public void WhoWins_AtTimeOutWithThePlayerDeadTheLastLivingBotWinsAndIsPaid_WithThePlayerAliveItIsADraw()
+    public void WhoWins_AtTimeOutWithThePlayerDeadTheLastLivingBotWinsAndIsPaid_WithThePlayerAliveItIsADraw_KillsCountPerRound()
     {
         Boot.Start(); Debug.Echo = false;
         Launch();
