@@ -503,8 +503,7 @@ public class SinglePlayerTests
 
         GameSettings.Instance.OnEffects(false);
         h2 = Params(b2).health;
-        var levels = (System.Collections.Generic.List<LevelInfo>)LevelChanger.instance.Get("levels");
-        var repulsor = Object.Instantiate(levels[2].transform.Find("Repulsor").gameObject).GetComponent<Repulsor>();
+        var repulsor = Object.Instantiate(Prefabs.Levels[2].transform.Find("Repulsor").gameObject).GetComponent<Repulsor>();
         Engine.Call(repulsor, "OnCollisionEnter2D", Hit(Body(b2)));
         Assert.Equal(h2 - 25, Params(b2).health);
         NoErrors();
