@@ -129,6 +129,7 @@ public static class Prefabs
                 prop.AddComponent<Rigidbody2D>();
                 prop.AddComponent<BoxCollider2D>();
                 prop.AddComponent<MPSyncObject>();
+                prop.AddComponent<Explodable>();
             }));
         LeaderboardText = Engine.BuildAsset(() => B.Text("LeaderboardText", null).gameObject);
     }

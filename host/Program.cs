@@ -90,6 +90,8 @@ public static class Program
                 var a = Named(pair[0].Trim());
                 var b = pair.Length == 2 ? Named(pair[1].Trim()) : null;
                 if (a == null || b == null) { Console.WriteLine("touch: no object " + (a == null ? pair[0] : pair.Length == 2 ? pair[1] : "after a comma").Trim()); return; }
+                // A loose body (a fired bullet or rocket) is where its flight would bring it: at B.
+                if (a.transform.parent == null && a.GetComponent<Rigidbody2D>() != null) a.transform.position = b.transform.position;
                 Vector2 pa = a.transform.position, pb = b.transform.position;
                 Touch(a, b, (pa + pb) / 2, pa - pb);
                 Touch(b, a, (pa + pb) / 2, pb - pa);
