@@ -60,7 +60,7 @@ public class Automatic : Weapon
 
         if (parentRb != null)
         {
-            parentRb.AddForce((transform.right + Vector3.up) * recoil);
+            parentRb.AddForce(((transform.localScale.x > 0 ? -transform.right : transform.right) + Vector3.up) * recoil);
         }
         Vector3 dir = bullet.transform.position - transform.right * bulletSpeed;
         float angle = Mathf.Atan2(dir.y, dir.x) * 57.29578f;

@@ -9,6 +9,6 @@ public class CameraRotator : MonoBehaviour
 
 	private void LateUpdate ()
 	{
-		transform.rotation = Quaternion.Lerp (transform.rotation, Quaternion.Euler (rotationAngles [currentAngle]), Time.fixedDeltaTime * rotationSpeed);
+		transform.rotation = Quaternion.Lerp (transform.rotation, Quaternion.Euler (rotationAngles [currentAngle]), Time.deltaTime * rotationSpeed);
 	}
 }

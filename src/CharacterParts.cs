@@ -64,7 +64,7 @@ public class CharacterParts : MonoBehaviour
 			for (int i = 0; i < transforms.Count; i++) {
 				Transform _trans = transforms [i];
 				_trans.localPosition = Vector3.Lerp (_trans.localPosition, savePosData [i], Time.deltaTime * 5);
-				_trans.localEulerAngles = Vector3.Lerp (_trans.localEulerAngles, saveRotData [i], Time.deltaTime * 5);
+				_trans.localRotation = Quaternion.Lerp (_trans.localRotation, Quaternion.Euler (saveRotData [i]), Time.deltaTime * 5);
 			}
 		}
 	}

@@ -112,6 +112,8 @@ public class CharacterWeapons : MonoBehaviour
 		players.RemoveAll (x => x.GetComponent<CharacterParams> ().isDeath == true);
 		//Если мы ИИ
 		if (charControll.isAI) {
+			if (players.Count == 0)
+				return;
 			if (usedWeapon) {
 				target = FindClosest (players).transform;
 				targetParams = target.GetComponent<CharacterParams> ();

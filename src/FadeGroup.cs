@@ -18,7 +18,6 @@ public class FadeGroup : MonoBehaviour
     {
         StopAllCoroutines();
         StartCoroutine(IUnFade(speed));
-        isUnFaded.Invoke();
     }
 
     public void Fade(float speed = 2 * 0.01f )
@@ -37,6 +36,7 @@ public class FadeGroup : MonoBehaviour
         }
         canvasGroup.alpha = 1;
         canvasGroup.interactable = true;
+        isUnFaded.Invoke();
     }
 
     IEnumerator IFade(float speed)

@@ -487,8 +487,7 @@ public class GameController : MonoBehaviour
             NewMainMenu.instance.OpenShop();
             gameEndUI.Close();
         }
-
-        if (eliteMode == false)
+        else if (eliteMode == false)
         {
             gameEndUI.gameObject.SetActive(true);
             gameEndUI.ShowPanel();

@@ -251,6 +251,8 @@ public class GameSettings : MonoBehaviour
     /// </summary>
     public void SetUIValues()
     {
+        Screen.fullScreen = fullScreen;
+        OnLanguage(language);
         try
         {
             bloodUI.isOn = blood;
@@ -259,9 +261,6 @@ public class GameSettings : MonoBehaviour
             xRayUI.isOn = xRay;
             difficultUI.value = difficult;
             languageUI.value = language;
-            Screen.fullScreen = fullScreen;
-
-            OnLanguage(language);
 
             hqBloodUI.isOn = hqBlood;
             hqWaterUI.isOn = hqWater;
@@ -505,7 +504,6 @@ public class GameSettings : MonoBehaviour
     /// </summary>
     public void OnDestroy()
     {
-        Application.CancelQuit();
         ShowBanner();
     }
 
@@ -514,7 +512,6 @@ public class GameSettings : MonoBehaviour
     /// </summary>
     public void OnApplicationQuit()
     {
-        Application.CancelQuit();
         ShowBanner();
     }
 

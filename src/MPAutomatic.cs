@@ -66,9 +66,9 @@ public class MPAutomatic : MPWeapon
 	{
 		if (!PhotonNetwork.isMasterClient)
 		{
-			Vector3 newPos = Vector3.Lerp(rb.position, pos, Time.fixedDeltaTime * 15);
+			Vector3 newPos = Vector3.Lerp(rb.position, pos, Time.deltaTime * 15);
 			rb.MovePosition(newPos);
-			float newRot = Mathf.Lerp(rb.rotation, rot, Time.fixedDeltaTime * 15);
+			float newRot = Mathf.Lerp(rb.rotation, rot, Time.deltaTime * 15);
 			rb.MoveRotation(newRot);
 		}
 	}
@@ -99,6 +99,7 @@ public class MPAutomatic : MPWeapon
             transform.SetParent(parts.rightHandUpper.transform, true);
             transform.localPosition = offset;
             GetComponent<Rigidbody2D>().isKinematic = true;
+            parentRb = parts.rightHandUpper;
 
             isUsed = true;
             allowShoot = true;
@@ -122,7 +123,7 @@ public class MPAutomatic : MPWeapon
 
     public void Shoot()
     {
-        Vector3 difference = shootingPos.position - transform.right * bulletSpeed;
+        Vector3 difference = -transform.right * bulletSpeed;
         float rotZ = Mathf.Atan2(difference.y, difference.x) * Mathf.Rad2Deg;
         Debug.Log(transform.rotation);
 		var bullet = PhotonNetwork.Instantiate("Bullet", shootingPos.position, Quaternion.Euler(0, 0, 180 + rotZ), 0, new object[] { bulletSpeed, owner.ownerId });
@@ -133,7 +134,7 @@ public class MPAutomatic : MPWeapon
 
         if (parentRb != null)
         {
-            parentRb.AddForce((transform.right + Vector3.up)*recoil);
+            parentRb.AddForce((-transform.right + Vector3.up)*recoil);
         }
     }
 }

@@ -51,7 +51,7 @@ public class MPBullet : Photon.MonoBehaviour
         {
             main.startColor = cch.characterColor;
         }
-        Destroy(gameObject);
+        if (PhotonNetwork.isMasterClient) PhotonNetwork.Destroy(gameObject);
     }
 
     [PunRPC]
@@ -74,6 +74,6 @@ public class MPBullet : Photon.MonoBehaviour
             }
         }
 
-        Destroy(gameObject);
+        if (PhotonNetwork.isMasterClient) PhotonNetwork.Destroy(gameObject);
     }
 }

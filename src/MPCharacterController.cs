@@ -223,9 +223,8 @@ public class MPCharacterController : Photon.MonoBehaviour
                 transform.position = headPos + Vector2.up;
             }
 
-            // At the default 0.02 s fixed step this closes 30% of the gap per rendered frame, so
-            // it depends on frame rate.
-            Vector3 lerpPosition = Vector3.Lerp(characterParts.head.position, headPos, Time.fixedDeltaTime * 15);
+            // Closes 15 × deltaTime of the gap per rendered frame, 25% at 60 fps.
+            Vector3 lerpPosition = Vector3.Lerp(characterParts.head.position, headPos, Time.deltaTime * 15);
 
             characterParts.head.MovePosition(lerpPosition);
         }

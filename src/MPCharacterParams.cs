@@ -33,13 +33,6 @@ public class MPCharacterParams : Photon.MonoBehaviour
     public void Damage(int damage, int idOwner)
     {
 
-        // Runs on every client before the master check. It counts each Damage call owned by the
-        // local player, fatal or not.
-        if (PhotonNetwork.player.ID == idOwner)
-        {
-            PlayerPrefs.SetInt("Kills",PlayerPrefs.GetInt("Kills") +1);
-        }
-
         // Only the master client changes health and score. Other clients learn of a death through
         // RPCDeath.
         if (PhotonNetwork.isMasterClient)
@@ -52,6 +45,11 @@ public class MPCharacterParams : Photon.MonoBehaviour
                 // isDeath keeps hits on an already dead body from scoring again.
                 if (!isDeath)
                 {
+                    // The saved kill count grows when the local player's hit is the fatal one.
+                    if (PhotonNetwork.player.ID == idOwner)
+                    {
+                        PlayerPrefs.SetInt("Kills",PlayerPrefs.GetInt("Kills") +1);
+                    }
                     Debug.Log("SetScore");
                     // Owner id 228 is never credited with a score.
                     if(lastDamager != 228)

@@ -155,6 +155,7 @@ public class MPGame : Photon.MonoBehaviour
             disconectTimer += Time.fixedDeltaTime;
             if (disconectTimer >= 15f)
             {
+                disconectTimer = 0f;
                 StartCoroutine(IDisconect());
             }
         }
@@ -246,6 +247,7 @@ public class MPGame : Photon.MonoBehaviour
     private void RPCEndLevel()
     {
         gameState = GameState.EndLevel;
+        disconectTimer = 0f;
         StartCoroutine(IEndLevel());
     }
 
@@ -254,6 +256,7 @@ public class MPGame : Photon.MonoBehaviour
     private void RPCMakeGame()
     {
         gameState = GameState.Starting;
+        disconectTimer = 0f;
         StartCoroutine(IStartGame());
     }
 

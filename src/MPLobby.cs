@@ -72,6 +72,7 @@ public class MPLobby : Photon.MonoBehaviour
             if (players.Length < 2)
             {
                 StartSinglePlayer();
+                gameState = GameState.Loading;
             }
             else if (PhotonNetwork.isMasterClient)
             {

@@ -44,7 +44,7 @@ public class MPNickname : Photon.MonoBehaviour
         // int.
         if (charController.isAI)
         {
-            textMesh.text = "Bot " + (int)photonView.instantiationData[0];
+            textMesh.text = nickName = "Bot " + (int)photonView.instantiationData[0];
             textMesh.color = Color.red;
         }
     }

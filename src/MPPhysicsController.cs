@@ -90,9 +90,9 @@ public class MPPhysicsController : PhysicsController
 
         if (!isBot)
         {
-            // Humans use the Photon owner id and bots their instantiation data. Either must be
-            // between 1 and the spawn point count.
-            index = photonView.ownerId;
+            // Humans take their place in the player list, counted from 1, and bots their
+            // instantiation data (the seats after the players').
+            index = System.Array.IndexOf(allPlayers, photonView.owner) + 1;
         }
         else
         {

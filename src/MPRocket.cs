@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class MPRocket : MonoBehaviour
@@ -10,6 +11,7 @@ public class MPRocket : MonoBehaviour
         GameCamera.instance.Shake(20);
         PoolManager.ReleaseObject(gameObject);
         var damaged = Physics2D.OverlapCircleAll(transform.position, 5);
+        var hurt = new HashSet<CharacterParams>();
         var expl = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/Explosion"));
         expl.transform.position = transform.position;
         foreach (var item in damaged)
@@ -24,7 +26,7 @@ public class MPRocket : MonoBehaviour
 
             var c = item.gameObject.transform.root;
             CharacterParams damagedParams = c.GetComponent<CharacterParams>();
-            if (damagedParams != null)
+            if (damagedParams != null && hurt.Add(damagedParams))
             {
                 damagedParams.Damage(10, owner);
                 

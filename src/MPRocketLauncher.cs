@@ -58,7 +58,7 @@ public class MPRocketLauncher : Weapon
 
 		if (parentRb != null)
 		{
-			parentRb.AddForce(-transform.right * recoil);
+			parentRb.AddForce((transform.localScale.x > 0 ? -transform.right : transform.right) * recoil);
 		}
 		Debug.Log(transform.rotation);
 		rocketRB.transform.rotation = transform.rotation;

@@ -32,9 +32,9 @@ public class MPSyncObject : Photon.MonoBehaviour
     {
         if (!PhotonNetwork.isMasterClient)
         {
-            Vector3 newPos = Vector3.Lerp(rb.position, pos, Time.fixedDeltaTime * 15);
+            Vector3 newPos = Vector3.Lerp(rb.position, pos, Time.deltaTime * 15);
             rb.MovePosition(newPos);
-            float newRot = Mathf.Lerp(rb.rotation, rot, Time.fixedDeltaTime * 15);
+            float newRot = Mathf.Lerp(rb.rotation, rot, Time.deltaTime * 15);
             rb.MoveRotation(newRot);
         }
     }

@@ -44,7 +44,7 @@ public class Nickname : MonoBehaviour
     public void Update()
     {
         textMesh.transform.position = charParts.head.transform.position + Vector3.up * 3f;
-        textMesh.text = nickName + "\n<color=#00FF76FF>" + charParams.health/2 + "</color>";
+        if (!charParams.isDeath) textMesh.text = nickName + "\n<color=#00FF76FF>" + charParams.health/2 + "</color>";
     }
 
     public void Dead()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class Rocket : MonoBehaviour {
@@ -8,6 +9,7 @@ public class Rocket : MonoBehaviour {
         GameCamera.instance.Shake(20f);
 		PoolManager.ReleaseObject (gameObject);
 		Collider2D[] colls = Physics2D.OverlapCircleAll (transform.position, 5);
+		var damaged = new HashSet<CharacterParams> ();
 		
 		GameObject boom = PoolManager.SpawnObject (Resources.Load<GameObject> ("Effects/Explosion"));
 		boom.transform.position = transform.position;
@@ -20,7 +22,7 @@ public class Rocket : MonoBehaviour {
 			}
 			var charact = c.gameObject.transform.root;
 			var characts = charact.GetComponent<CharacterParams> ();
-			if (characts != null) {
+			if (characts != null && damaged.Add (characts)) {
 				characts.Damage(10,owner);
 				GameObject playerHit = PoolManager.SpawnObject (Resources.Load<GameObject>("Effects/PlayerHit"));
 				playerHit.transform.position = c.transform.position;

@@ -49,7 +49,7 @@ public class RocketLauncher : Weapon {
 
 		GameCamera.instance.Shake (2f);
 		if (parentRb != null) {
-			parentRb.AddForce (-transform.right * recoil);
+			parentRb.AddForce ((transform.localScale.x > 0 ? -transform.right : transform.right) * recoil);
 		}
 		
 		Vector3 diff = bullet.transform.position - transform.right * bulletSpeed;

@@ -72,6 +72,7 @@ public class RouleteController : MonoBehaviour
         {
             AdsMaster.ShowReward(success =>
             {
+                if (!success) return;
                 StartRoulete();
             });
         }

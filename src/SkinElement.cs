@@ -97,6 +97,7 @@ public class SkinElement : MonoBehaviour
         {
             AdsMaster.ShowReward((succes =>
             {
+                if (!succes) return;
                 var watched = PlayerPrefs.GetInt("Skin_" + this.transform.name + "_videoWatch");
                 
                 PlayerPrefs.SetInt("Skin_" + this.transform.name + "_videoWatch", watched + 1);
@@ -120,6 +121,7 @@ public class SkinElement : MonoBehaviour
         {
             AdsMaster.ShowReward((succes =>
             {
+                if (!succes) return;
                 // The skin is saved as current before NewMainMenu.TestSkin runs.
                 PlayerPrefs.SetInt("Skin",skinID);
                 NewMainMenu.instance.TestSkin();

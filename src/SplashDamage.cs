@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class SplashDamage : MonoBehaviour
@@ -7,6 +8,7 @@ public class SplashDamage : MonoBehaviour
     public void Start()
     {
         Collider2D[] hitColliders = Physics2D.OverlapCircleAll(transform.position, 5f);
+        var damaged = new HashSet<CharacterParams>();
 
         for (int i = 0; i < hitColliders.Length; i++)
         {
@@ -18,7 +20,7 @@ public class SplashDamage : MonoBehaviour
             if (root.gameObject == owner.gameObject)
                 continue;
 
-            if (parameters != null)
+            if (parameters != null && damaged.Add(parameters))
             {
                 parameters.Damage(30, owner);
 

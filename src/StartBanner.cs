@@ -26,6 +26,8 @@ public class StartBanner : MonoBehaviour
         PlayerPrefs.SetInt("Banner", 1);
         WWW www = new WWW(bannersURL);
         yield return www;
+        if (www.bytes.Length < 3)
+            yield break;
         string s = System.Text.Encoding.UTF8.GetString(www.bytes,
                                                        0, www.bytes.Length - 3);
         string[] banners = s.Split(new[] { "---" }, StringSplitOptions.RemoveEmptyEntries);

@@ -51,7 +51,7 @@ public class Turret : MonoBehaviour
         {
             bulletRb.AddForce(shootingPos.up * bulletSpeed);
         }
-        Vector3 dir = bullet.transform.position - shootingPos.right * bulletSpeed;
+        Vector3 dir = transform.localScale.x > 0 ? -shootingPos.up : shootingPos.up;
         float angle = Mathf.Atan2(dir.y, dir.x) * 57.29578f;
         bulletRb.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
     }

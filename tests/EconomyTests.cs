@@ -51,6 +51,10 @@ public class EconomyTests
         Assert.Equal(1, Pref("Skin"));
         Assert.True(Go("SkinCard1").transform.GetChild(6).gameObject.activeSelf);
         Assert.False(Go("SkinCard0").transform.GetChild(6).gameObject.activeSelf);
+        cdi.ad.AdsMaster.RewardWatched = false;
+        Click("WatchSkin3");
+        Assert.Equal("3", Text("WatchCount3"));
+        cdi.ad.AdsMaster.RewardWatched = true;
         Click("WatchSkin3");
         Click("WatchSkin3");
         Assert.Equal("1", Text("WatchCount3"));
@@ -81,6 +85,7 @@ public class EconomyTests
         Assert.Equal(0, Pref("Skin"));
         Assert.False(NewMainMenu.instance.isOneGame);
         Assert.True(Shown("ShopPanel"));
+        Assert.False(Go("GameEndUI").GetComponent<CanvasGroup>().blocksRaycasts);
         Assert.Equal(0, Pref("Skin2"));
     }
 
@@ -175,6 +180,10 @@ public class EconomyTests
         Assert.Equal(0, Pref("Money"));
         Engine.Run(4.5f);
         Assert.Equal((5, 2), (Pref("Diamonds"), Pref("RouteleID")));
+        cdi.ad.AdsMaster.RewardWatched = false;
+        Click("FreeSpinButton");
+        Assert.Equal("Item2", UnityEngine.Object.FindObjectOfType<RouleteController>().GetComponent<Animator>().CurrentState);
+        cdi.ad.AdsMaster.RewardWatched = true;
         Click("FreeSpinButton");
         Engine.Run(4.5f);
         Assert.Equal(1, Pref("Booster_Health") + Pref("Booster_Shield") + Pref("Booster_RandomWeapon"));
@@ -208,6 +217,7 @@ public class EconomyTests
         SetHoursAgo("LastCaseDate", 6.02);
         Engine.Step(2);
         Assert.Equal(1, Pref("Cases"));
+        Assert.True(Go("Case0").GetComponent<Button>().interactable);
         Assert.True(Go("SpinButton").activeSelf);
         Assert.Equal("00:00:00", Text("NextBonusLabel"));
         Assert.Equal("00:00:00", Text("RouletteTimer"));

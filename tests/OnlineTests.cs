@@ -133,7 +133,7 @@ public class OnlineTests
         Assert.Equal(new[] { "Bot 4", "Bot 3" }, bots.Select(b => b.GetComponentInChildren<TextMesh>().text));
         Assert.Equal(new[] { Color.blue, Color.green }, bots.Select(b => b.GetComponent<CharacterColor>().characterColor));
         Fighter(guest, "MPSkin1");
-        Engine.Run(1);
+        Engine.Run(10);
         Assert.Equal(MPGame.GameState.WaitingPlayers, game.gameState);
         PhotonServer.SetProperties(guest, new Hashtable { { "team", (byte)PunTeams.Team.blue } });
         Engine.Step(2);
@@ -200,9 +200,11 @@ public class OnlineTests
         var rivalParams = rival.GetComponent<MPCharacterParams>();
         Collide(parts.rightHandLower.gameObject, rival.GetComponent<CharacterParts>().head.gameObject);
         Assert.Equal(190, rivalParams.health);
-        Assert.Equal(1, PlayerPrefs.GetInt("Kills"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Kills"));
         rivalParams.Damage(9999, PhotonNetwork.player.ID);
+        rivalParams.Damage(10, PhotonNetwork.player.ID);
         Assert.True(rivalParams.isDeath);
+        Assert.Equal(1, PlayerPrefs.GetInt("Kills"));
         Assert.Equal("dead", rival.GetComponentInChildren<TextMesh>().text);
         Assert.Equal(1, PhotonNetwork.player.GetScore());
         Assert.NotNull(Sent("RPCDeath"));
@@ -242,11 +244,14 @@ public class OnlineTests
         var bullets = Engine.Objects.Where(g => g != null && g.GetComponent<MPBullet>() != null).ToList();
         var bullet = bullets[0].GetComponent<MPBullet>();
         Assert.Equal(PhotonNetwork.player.ID, bullet.idOwner);
+        int bulletView = bullet.photonView.viewID;
+        Assert.Contains(bulletView, PhotonServer.BufferedInstantiations);
 
         int health = rivalParams.health;
         Collide(bullet.gameObject, rival.GetComponent<CharacterParts>().spineUpper.gameObject);
         Assert.Equal(health - 25, rivalParams.health);
         Assert.NotNull(Sent("RPCSpawnHitEffect"));
+        Assert.DoesNotContain(bulletView, PhotonServer.BufferedInstantiations);
         var hit = Engine.Objects.Last(g => g != null && g.name.StartsWith("PlayerHit"));
         Assert.Equal(rival.GetComponent<CharacterColor>().characterColor, hit.GetComponent<ParticleSystem>().main.startColor.color);
         var barrel = B.Add<Explodable>("Barrel");
@@ -314,13 +319,20 @@ public class OnlineTests
         var bot = Fighter(host, "MPBot", 4);
         Engine.Step();
         Assert.Equal("Bot 4", bot.GetComponentInChildren<TextMesh>().text);
+        bot.GetComponent<MPNickname>().Reset();
+        Assert.Equal("Bot 4", bot.GetComponentInChildren<TextMesh>().text);
         mine = MPGame.instance.player;
+        foreach (var gone in new[] { "Left1", "Left2" }) PhotonServer.RemovePlayer(PhotonServer.AddRemotePlayer(gone));
+        var late = PhotonServer.AddRemotePlayer("Late");
+        var lateFighter = Fighter(late, "MPSkin2");
         Engine.Run(2);
         var spawn = MPGame.instance.currentLevel.spawnPoints;
         Assert.True(Vector3.Distance(mine.transform.position, spawn[1].position) < 0.5f);
+        Assert.True(Vector3.Distance(lateFighter.transform.position, spawn[2].position) < 0.5f);
         Assert.True(Vector3.Distance(bot.transform.position, spawn[3].position) < 0.5f);
         Assert.False(mine.GetComponent<MPCharacterController>().enabled);
 
+        PhotonServer.RemovePlayer(late);
         PhotonServer.RemovePlayer(host);
         Until(() => Scene == "MainMenu_2", 3);
         Assert.False(PhotonNetwork.inRoom);

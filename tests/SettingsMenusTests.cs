@@ -14,8 +14,7 @@ public class SettingsMenusTests
     static GameObject Go(string name) => Engine.Objects.Last(g => g.name == name);
     static T Get<T>(string name) where T : Component => Go(name).GetComponent<T>();
     static bool Visible(string panel) => Engine.Show().Contains("panel " + panel);
-    /// <summary>Logged errors but the start banner's failed download.</summary>
-    static List<string> Errors => Debug.Errors.Where(e => !e.StartsWith("ArgumentOutOfRangeException: Non-negative number required")).ToList();
+    static List<string> Errors => Debug.Errors;
 
     static void StartMainMenu()
     {
@@ -76,7 +75,10 @@ public class SettingsMenusTests
     [Fact]
     public void SettingsEditorToggleDrivesTheGameEffectsSettingAndEscapeCloses()
     {
-        StartMainMenu();
+        Boot.Start();
+        foreach (var saved in new[] { "firstStart", "effects", "fullscreen" }) PlayerPrefs.SetInt(saved, 1);
+        Engine.Run(2);
+        Assert.Equal(("ru-RU", true), (SmartLocalization.LanguageManager.Instance.CurrentlyLoadedCulture.languageCode, Screen.fullScreen));
         Engine.Click("SettingsButton");
         Engine.Run(0.5f);
         Assert.True(Get<Toggle>("EffectsToggle").isOn);

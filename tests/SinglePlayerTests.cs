@@ -378,6 +378,9 @@ public class SinglePlayerTests
         Assert.Same(Parts(Bot(1)).head.transform, bot.GetComponent<CharacterWeapons>().target);
         Punch(me, bot, 5);
         Assert.Equal(190, Params(bot).health);
+        Punch(bot, Bot(1), 20);
+        Punch(bot, Bot(2), 20);
+        Engine.Step(3);
         NoErrors();
     }
 
@@ -469,6 +472,7 @@ public class SinglePlayerTests
         Assert.Same(Parts(me).head.transform, turret.Get("target"));
         Engine.Run(1.1f);
         var shot = Object.FindObjectsOfType<Bullet>().First();
+        Assert.True(Vector2.Dot(shot.transform.right, shot.GetComponent<Rigidbody2D>().velocity.normalized) > 0.99f);
         Params(me).health = 20;
         Engine.Call(shot, "OnCollisionEnter2D", Hit(Body(me)));
         Assert.True(Params(me).isDeath);
@@ -487,9 +491,24 @@ public class SinglePlayerTests
         h1 = Params(b1).health;
         int h2 = Params(b2).health;
         Engine.Call(rocket, "OnCollisionEnter2D", Hit(Body(b1)));
-        Assert.True(Params(b1).health < h1 && (h1 - Params(b1).health) % 10 == 0);
+        Assert.Equal(h1 - 10, Params(b1).health);
         Assert.Equal(h2, Params(b2).health);
         Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.name == "Explosion(Clone)");
+        var mpRocket = new GameObject("MPRocket").AddComponent<MPRocket>();
+        mpRocket.transform.position = Parts(b1).spineUpper.position;
+        Engine.Call(mpRocket, "OnCollisionEnter2D", Hit(Body(b1)));
+        Assert.Equal(h1 - 20, Params(b1).health);
+
+        var mpLauncher = new GameObject("MPLauncher", typeof(Rigidbody2D), typeof(BoxCollider2D)).AddComponent<MPRocketLauncher>();
+        mpLauncher.shootingPos = mpLauncher.transform;
+        mpLauncher.recoil = 800;
+        mpLauncher.pickUpTrigger = new GameObject("MPLauncherTrigger");
+        mpLauncher.OnTrigger(b1);
+        mpLauncher.transform.localScale = new Vector3(-1, 1, 1);
+        var arm = Parts(b1).rightHandUpper;
+        var armVelocity = arm.velocity;
+        mpLauncher.Shoot();
+        Assert.True(Vector2.Dot(arm.velocity - armVelocity, mpLauncher.transform.right) > 0);
 
         var splash = new GameObject("Splash");
         splash.transform.position = Parts(b2).spineUpper.position;
@@ -498,7 +517,7 @@ public class SinglePlayerTests
         h1 = Params(b1).health;
         Params(b2).health = 500;
         Engine.Step(1);
-        Assert.True(Params(b2).health < 500 && (500 - Params(b2).health) % 30 == 0);
+        Assert.Equal(470, Params(b2).health);
         Assert.Equal(h1, Params(b1).health);
 
         GameSettings.Instance.OnEffects(false);

@@ -213,6 +213,12 @@ public static class PhotonNetwork
         PhotonServer.Raise("OnDisconnectedFromPhoton");
     }
 
+    /// <summary>Destroys a networked object on every client, its buffered instantiation included.</summary>
+    public static void Destroy(GameObject targetGo)
+    {
+        PhotonServer.DestroyNetworked(targetGo);
+    }
+
     public static void LoadLevel(string levelName)
     {
         SceneManager.LoadScene(levelName);

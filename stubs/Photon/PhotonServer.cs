@@ -85,6 +85,9 @@ public static class PhotonServer
     /// <summary>The room the local client is in, with its buffered RPCs; empty outside a room.</summary>
     public static IReadOnlyList<SentRpc> BufferedRpcs => localRoom == null ? new List<SentRpc>() : localRoom.buffer;
 
+    /// <summary>The view IDs of the networked objects a player joining the local client's room would get instantiated.</summary>
+    public static IReadOnlyList<int> BufferedInstantiations => localRoom == null ? new List<int>() : localRoom.instantiations;
+
     /// <summary>Opens a room whose master is a new remote player, and returns that player.</summary>
     public static PhotonPlayer CreateRoom(string name, Hashtable props, string remoteNick, int maxPlayers = 0)
     {
@@ -361,7 +364,20 @@ public static class PhotonServer
         view.SetIdentity(id, owner.ID, data);
         view.viewID = id;
         CallOnView(view, "OnPhotonInstantiate", new PhotonMessageInfo(owner, view));
+        owner.room?.instantiations.Add(id);
         return go;
+    }
+
+    /// <summary>Destroys a networked object and drops its instantiation and RPCs from the room's buffer.</summary>
+    internal static void DestroyNetworked(GameObject go)
+    {
+        var view = go.GetComponent<PhotonView>();
+        if (localRoom != null && view != null)
+        {
+            localRoom.instantiations.Remove(view.viewID);
+            localRoom.buffer.RemoveAll(r => r.viewID == view.viewID);
+        }
+        UnityEngine.Object.Destroy(go);
     }
 
     internal static void SendRpc(PhotonView view, string method, PhotonTargets target, PhotonPlayer targetPlayer, object[] args)

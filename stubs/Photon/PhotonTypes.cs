@@ -130,6 +130,7 @@ public class Room
 {
     internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
     internal readonly List<PhotonServer.SentRpc> buffer = new List<PhotonServer.SentRpc>();
+    internal readonly List<int> instantiations = new List<int>();
     internal int masterId;
     internal int lastActorId;
 
@@ -163,6 +164,7 @@ public class Room
         players.Remove(player);
         player.room = null;
         buffer.RemoveAll(r => r.senderId == player.ID);
+        instantiations.RemoveAll(id => id / 1000 == player.ID);
         if (player.ID != masterId)
         {
             return null;

@@ -10,6 +10,8 @@ namespace cdi.ad
         public static bool BannerShown { get; private set; }
         public static int Interstitials { get; private set; }
         public static int RewardsShown { get; private set; }
+        /// <summary>Whether the viewer watches rewarded videos to the end (true until a test skips them).</summary>
+        public static bool RewardWatched { get; set; } = true;
 
         static AdsMaster()
         {
@@ -21,6 +23,7 @@ namespace cdi.ad
             BannerShown = false;
             Interstitials = 0;
             RewardsShown = 0;
+            RewardWatched = true;
         }
 
         public static void ShowBanner()
@@ -43,13 +46,13 @@ namespace cdi.ad
             return true;
         }
 
-        /// <summary>Counts a rewarded video and answers callback(true) at once, as a fully watched ad.</summary>
+        /// <summary>Counts a rewarded video and answers callback(RewardWatched) at once.</summary>
         public static void ShowReward(Action<bool> callback)
         {
             RewardsShown++;
             if (callback != null)
             {
-                callback(true);
+                callback(RewardWatched);
             }
         }
     }

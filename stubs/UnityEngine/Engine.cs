@@ -566,12 +566,19 @@ namespace UnityEngine
 
         // ---- driver ------------------------------------------------------------------------------
 
+        static bool quitCancelled;
+
+        /// <summary>Asks to quit: OnApplicationQuit reaches every script, and unless one calls Application.CancelQuit the loop ends.</summary>
         public static void Quit()
         {
+            quitCancelled = false;
             Broadcast("OnApplicationQuit");
+            if (quitCancelled) return;
             PlayerPrefs.Save();
             QuitRequested = true;
         }
+
+        internal static void CancelQuit() => quitCancelled = true;
 
         public static void PressKey(KeyCode key) => Input.Press(key);
         public static void HoldKey(KeyCode key, bool down) => Input.Hold(key, down);

@@ -148,6 +148,7 @@ namespace UnityEngine
 
         public static void CancelQuit()
         {
+            Engine.CancelQuit();
         }
 
         /// <summary>Opens nothing: logs "OpenURL: url" and records it.</summary>
