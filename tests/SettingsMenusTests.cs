@@ -14,7 +14,6 @@ public class SettingsMenusTests
     static GameObject Go(string name) => Engine.Objects.Last(g => g.name == name);
     static T Get<T>(string name) where T : Component => Go(name).GetComponent<T>();
     static bool Visible(string panel) => Engine.Show().Contains("panel " + panel);
-    static List<string> Errors => Debug.Errors;
 
     static void StartMainMenu()
     {
@@ -69,7 +68,7 @@ public class SettingsMenusTests
             new object[] { r.bloodUI.isOn, r.bulletTimeUI.isOn, r.difficultUI.value, r.languageUI.value, r.blurUI.isOn,
                 r.effectsUI.isOn, r.fullScreenUI.isOn, r.resolutionUI.value, r.musicVolumeUI.value });
         Assert.Equal("НАСТРОЙКИ", Get<Text>("SettingsTitle").text);
-        Assert.Empty(Errors);
+        Assert.Empty(Debug.Errors);
     }
 
     [Fact]
@@ -134,7 +133,7 @@ public class SettingsMenusTests
         Engine.Run(2);
         Assert.True(GameController.instance.eliteMode);
         Assert.NotEqual(GameController.GameState.Starting, GameController.instance.currentState);
-        Assert.Empty(Errors);
+        Assert.Empty(Debug.Errors);
     }
 
     [Fact]
@@ -194,7 +193,7 @@ public class SettingsMenusTests
         Engine.Step();
         Assert.True(Go("OurGamesRusPanel").activeSelf);
         Assert.False(Go("OurGamesPanel").activeSelf);
-        Assert.Empty(Errors);
+        Assert.Empty(Debug.Errors);
 
         Engine.Click("ExitButton");
         Engine.Run(1.2f);
@@ -261,7 +260,7 @@ public class SettingsMenusTests
         Engine.Run(0.3f);
         Assert.Equal(Mathf.Abs(Mathf.Sin(Time.time * 2f)), outline.effectColor.a, 3);
         Assert.Equal(Color.HSVToRGB(Mathf.PingPong(Time.time, 1f), 1, 1), hsv.color);
-        Assert.Empty(Errors);
+        Assert.Empty(Debug.Errors);
     }
 
     [Fact]
@@ -311,7 +310,7 @@ public class SettingsMenusTests
         Engine.Run(3);
         Assert.Equal(90f, rotator.transform.eulerAngles.z, 0);
         Assert.True(Vector3.Distance(follower.transform.position, new Vector3(-3, 1)) < 0.01f);
-        Assert.Empty(Errors);
+        Assert.Empty(Debug.Errors);
     }
 
     [Fact]
@@ -397,7 +396,7 @@ public class SettingsMenusTests
         outlined.enabled = false;
         outlined.GetComponent<SpriteRenderer>().GetPropertyBlock(mpb);
         Assert.Equal(0f, mpb.GetFloat("_Outline"));
-        Assert.Empty(Errors);
+        Assert.Empty(Debug.Errors);
 
         var count = new GameObject("PlayersCount", typeof(Text)).AddComponent<PlayersCount>().GetComponent<Text>();
         Engine.Run(2.6f);
