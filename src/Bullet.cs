@@ -6,10 +6,10 @@ public class Bullet : MonoBehaviour
     public GameObject explode;
     private bool isUsed;
     public Nickname owner;
-    Quaternion test;
+    Quaternion lastRotation;
     private void Update()
     {
-        test = transform.rotation;
+        lastRotation = transform.rotation;
     }
     private void OnCollisionEnter2D(Collision2D collision)
     {
@@ -43,7 +43,7 @@ public class Bullet : MonoBehaviour
             {
                 GameObject hit = PoolManager.SpawnObject(Resources.Load("Effects/PlayerHit") as GameObject);
                 hit.transform.position = collision.contacts[0].point;
-                hit.transform.rotation = Quaternion.Euler(-test.eulerAngles.z, 90, 0);
+                hit.transform.rotation = Quaternion.Euler(-lastRotation.eulerAngles.z, 90, 0);
                 ParticleSystem.MainModule main = hit.GetComponent<ParticleSystem>().main;
                 main.startColor = target.GetComponent<CharacterColor>().characterColor;
             }

@@ -387,7 +387,7 @@ public class GameController : MonoBehaviour
 
         for (int i = 0; i < 4; i++)
         {
-            characters[i].gameObject.SetActive(true);
+            characters[i].SetActive(true);
             PhysicsController pc = characters[i].GetComponent<PhysicsController>();
             pc.EnablePhysics();
             characters[i].GetComponent<CharacterParts>().StopReset();

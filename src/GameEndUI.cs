@@ -126,14 +126,14 @@ public class GameEndUI : MonoBehaviour {
 				//it's (a) draw
 				draw.SetActive (true);
 				isWin = false;
-				youWin.gameObject.SetActive (false);
-				youLose.gameObject.SetActive (false);
+				youWin.SetActive (false);
+				youLose.SetActive (false);
 				nickNameBackground.color = drawColor;
 			} else {
 				draw.SetActive(false);
 				isWin = true;
-				youWin.gameObject.SetActive(true);
-				youLose.gameObject.SetActive(false);
+				youWin.SetActive(true);
+				youLose.SetActive(false);
 				nickNameBackground.color = winColor;
 			}
         }
@@ -141,8 +141,8 @@ public class GameEndUI : MonoBehaviour {
         {
             draw.SetActive(false);
             isWin = false;
-            youWin.gameObject.SetActive(false);
-            youLose.gameObject.SetActive(true);
+            youWin.SetActive(false);
+            youLose.SetActive(true);
             nickNameBackground.color = loseColor;
         }
         whoWin.text = killer.nickName;

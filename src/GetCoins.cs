@@ -55,7 +55,6 @@ public class GetCoins : MonoBehaviour
         videoGet.SetActive(false);
 
         getMoneyText.text = "You got <color=#FFAE00FF><i>" + money + "</i></color> coins!";
-        int Money = PlayerPrefs.GetInt("Money");
-        PlayerPrefs.SetInt("Money", Money + money);
+        PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") + money);
     }
 }

@@ -66,7 +66,7 @@ public class LevelChanger : MonoBehaviour
     public void ChangeLevel(LevelInfo level)
     {
         GameObject go = Instantiate(level.gameObject);
-        go.gameObject.SetActive(false);
+        go.SetActive(false);
         LevelInfo lvl = go.GetComponent<LevelInfo>();
         List<GameObject> characters = GameController.instance.characters;
         for (int i = 0; i < 4; i++)

@@ -78,7 +78,7 @@ public class MPAutomatic : MPWeapon
         base.WeaponSelected(player);
         if (!isUsed)
         {
-            pickUpTrigger.gameObject.SetActive(false);
+            pickUpTrigger.SetActive(false);
             allowShoot = true;
             owner = player;
             ParentWeapon();
@@ -114,7 +114,7 @@ public class MPAutomatic : MPWeapon
     {
         if (!PhotonNetwork.isMasterClient)
         {
-			pickUpTrigger.gameObject.SetActive(false);
+			pickUpTrigger.SetActive(false);
 			owner = PhotonView.Find(viewID);
 
 			ParentWeapon();

@@ -7,7 +7,7 @@ public class MPBullet : Photon.MonoBehaviour
     private bool isUsed;
     public int idOwner;
 
-    Quaternion test;
+    Quaternion lastRotation;
     void Start()
     {
         GetComponent<Rigidbody2D>().AddForce(transform.right * (float)photonView.instantiationData[0]);
@@ -16,7 +16,7 @@ public class MPBullet : Photon.MonoBehaviour
 
     private void Update()
     {
-        test = transform.rotation;
+        lastRotation = transform.rotation;
     }
 
     void OnCollisionEnter2D(Collision2D collision)
@@ -43,13 +43,13 @@ public class MPBullet : Photon.MonoBehaviour
     {
 		var effect = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/PlayerHit"));
 		effect.transform.position = pos;
-		effect.transform.rotation = Quaternion.Euler(-test.eulerAngles.z, 90, 0);
+		effect.transform.rotation = Quaternion.Euler(-lastRotation.eulerAngles.z, 90, 0);
 
 		var main = effect.GetComponent<ParticleSystem>().main;
-		CharacterColor cch = PhotonView.Find(viewID).GetComponent<CharacterColor>();
-        if (cch != null)
+		CharacterColor characterColor = PhotonView.Find(viewID).GetComponent<CharacterColor>();
+        if (characterColor != null)
         {
-            main.startColor = cch.characterColor;
+            main.startColor = characterColor.characterColor;
         }
         if (PhotonNetwork.isMasterClient) PhotonNetwork.Destroy(gameObject);
     }
@@ -57,10 +57,10 @@ public class MPBullet : Photon.MonoBehaviour
     [PunRPC]
     void RPCDestroy(Vector2 pos, Vector2 norm)
     {
-        var hit = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/Sparks"));
-        hit.transform.position = pos;
-        hit.transform.rotation = Quaternion.LookRotation(pos, norm);
-        hit.transform.rotation *= Quaternion.Euler(180, 0, 0);
+        var sparks = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/Sparks"));
+        sparks.transform.position = pos;
+        sparks.transform.rotation = Quaternion.LookRotation(pos, norm);
+        sparks.transform.rotation *= Quaternion.Euler(180, 0, 0);
 
         RaycastHit2D[] hits = Physics2D.CircleCastAll(pos, 1, Vector2.up);
 

@@ -85,20 +85,12 @@ public class MPCharacterGarderobe : Photon.MonoBehaviour
             // unchanged.
             if (mask < 0 || mask >= masks.Count ||
                 body < 0 || body >= bodys.Count ||
-                pants < 0 || pants >= pants_Count())
+                pants < 0 || pants >= this.pants.Count)
             {
                 return;
             }
 
             SetGarderobe(mask, body, pants);
         }
-    }
-
-    /// <summary>
-    /// Needed because the SyncMasks parameter named pants hides the list field.
-    /// </summary>
-    int pants_Count()
-    {
-        return this.pants.Count;
     }
 }

@@ -64,7 +64,6 @@ public class MPCharacterWeapons : MonoBehaviour
         }
     }
 
-    static System.Predicate<GameObject> te;
     void GetTarget()
     {
         players.Clear();
@@ -79,7 +78,7 @@ public class MPCharacterWeapons : MonoBehaviour
 
 
         // Every Player-tagged object needs MPCharacterParams, or this line throws outside the try.
-        players.RemoveAll(x => x.GetComponent<MPCharacterParams>().isDeath == (true == true));
+        players.RemoveAll(x => x.GetComponent<MPCharacterParams>().isDeath == true);
 
         // With no candidates FindClosest returns null and .transform throws. The catch leaves
         // target null, so the search repeats next step.

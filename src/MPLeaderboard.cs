@@ -98,7 +98,7 @@ public class MPLeaderboard : MonoBehaviour
                 PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") - count);
                 money.text = (count * 2) + "";
                 PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") + count * 2);
-                multMoney.gameObject.SetActive(false);
+                multMoney.SetActive(false);
             }
         });
     }

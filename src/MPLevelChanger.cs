@@ -59,7 +59,7 @@ public class MPLevelChanger : MonoBehaviour
     public void ChangeLevel(LevelInfo level, int viewID)
     {
         var lvl = Instantiate<GameObject>(level.gameObject);
-        lvl.gameObject.SetActive(false);
+        lvl.SetActive(false);
         var newLevel = lvl.GetComponent<LevelInfo>();
         // The caller provides viewID, so each client's copy uses the same PhotonView id.
         newLevel.GetComponent<PhotonView>().viewID = viewID;

@@ -9,11 +9,11 @@ public class Repulsor : MonoBehaviour {
 	
 	public Nickname owner;
 
-    private Quaternion test;
+    private Quaternion lastRotation;
 
 	private void Update()
     {
-        test = transform.rotation;
+        lastRotation = transform.rotation;
     }
 
 	private void OnCollisionEnter2D(Collision2D collision) {
@@ -26,8 +26,8 @@ public class Repulsor : MonoBehaviour {
                 sparks.transform.rotation *= Quaternion.Euler(180f, 0f, 0f);
 			}
 		} else {
-			var acceptedPlayer = collision.gameObject.transform.root;
-			acceptedPlayer.GetComponent<CharacterParams>().Damage(25, owner);
+			var hitPlayer = collision.gameObject.transform.root;
+			hitPlayer.GetComponent<CharacterParams>().Damage(25, owner);
 
 			var direction = collision.transform.position - transform.position;
 
@@ -35,9 +35,9 @@ public class Repulsor : MonoBehaviour {
 			if (GameSettings.Instance.effects) {
 				GameObject playerHit = PoolManager.SpawnObject(Resources.Load<GameObject>("Effects/PlayerHit"));
 				playerHit.transform.position = collision.contacts[0].point;
-				playerHit.transform.rotation = Quaternion.Euler(-test.eulerAngles.z, 90f, 0f);
+				playerHit.transform.rotation = Quaternion.Euler(-lastRotation.eulerAngles.z, 90f, 0f);
 				var main = playerHit.GetComponent<ParticleSystem>().main;
-				main.startColor = acceptedPlayer.GetComponent<CharacterColor>().characterColor;
+				main.startColor = hitPlayer.GetComponent<CharacterColor>().characterColor;
 			}
 		}
 		PoolManager.ReleaseObject(gameObject);
