@@ -9,8 +9,7 @@ public class JumpButton : EventTrigger {
     {
         List<GameObject> players = new List<GameObject>();
         players.AddRange(GameObject.FindGameObjectsWithTag("Player"));
-        GameObject player = GameController.instance.player;
-        characterController = player.GetComponent<CharacterController>();
+        characterController = GameController.instance.player.GetComponent<CharacterController>();
     }
 
     public override void OnPointerDown(PointerEventData eventData)

@@ -31,9 +31,7 @@ public class LevelChanger : MonoBehaviour
 
     public void ChangeLevel(int id)
     {
-        LevelInfo level = levels[id];
-
-        ChangeLevel(level);
+        ChangeLevel(levels[id]);
     }
 
     public int GetNextLevel()

@@ -16,7 +16,7 @@ public static class Rigidbody2DExtension
         body.AddForce(baseForce);
 
         float upliftWearoff = 1 - upliftModifier / explosionRadius;
-        Vector3 upliftForce = (Vector3)(Vector2.up * explosionForce) * upliftWearoff;
+        Vector3 upliftForce = Vector2.up * explosionForce * upliftWearoff;
         body.AddForce(upliftForce);
     }
 }

@@ -20,15 +20,15 @@ public class Rocket : MonoBehaviour {
 				explodable.fragmentInEditor ();
 				explodable.explode ();
 			}
-			var charact = c.gameObject.transform.root;
-			var characts = charact.GetComponent<CharacterParams> ();
-			if (characts != null && damaged.Add (characts)) {
-				characts.Damage(10,owner);
+			var root = c.gameObject.transform.root;
+			var characterParams = root.GetComponent<CharacterParams> ();
+			if (characterParams != null && damaged.Add (characterParams)) {
+				characterParams.Damage(10,owner);
 				GameObject playerHit = PoolManager.SpawnObject (Resources.Load<GameObject>("Effects/PlayerHit"));
 				playerHit.transform.position = c.transform.position;
 
 				var main = playerHit.GetComponent<ParticleSystem>().main;
-				main.startColor = charact.GetComponent<CharacterColor> ().characterColor;
+				main.startColor = root.GetComponent<CharacterColor> ().characterColor;
 			}
 		}
 		

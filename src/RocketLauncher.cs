@@ -67,15 +67,15 @@ public class RocketLauncher : Weapon {
 				return;
 			}
 			owner = player;
-			var partsColor = owner.transform.root.GetComponent<CharacterParts> ();
+			var parts = owner.transform.root.GetComponent<CharacterParts> ();
 			var weaponCont = owner.transform.root.GetComponent<CharacterWeapons> ();
-			transform.position = partsColor.rightHandUpper.transform.position;
-			transform.rotation = partsColor.rightHandUpper.transform.rotation;
+			transform.position = parts.rightHandUpper.transform.position;
+			transform.rotation = parts.rightHandUpper.transform.rotation;
 			transform.rotation *= Quaternion.Euler (0f, 0f, -90f);
-			transform.SetParent (partsColor.rightHandUpper.transform, true);
+			transform.SetParent (parts.rightHandUpper.transform, true);
 			transform.localPosition = offset;
 			GetComponent<Rigidbody2D> ().isKinematic = true;
-			parentRb = partsColor.rightHandUpper;
+			parentRb = parts.rightHandUpper;
 			used = true;
 			allowShoot = true;
 			pickUpTrigger.SetActive (false);

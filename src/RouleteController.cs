@@ -83,30 +83,30 @@ public class RouleteController : MonoBehaviour
         buyButtons.Fade(0.1f);
         PlayerPrefs.SetInt("Cases", 0);
         int id = PlayerPrefs.GetInt("RouteleID");
-        var c = items[id];
+        var item = items[id];
         anim.Play("Item" + (id + 1));
 
         spinButton.SetActive(false);
         yield return new WaitForSeconds(4);
-        Debug.Log(c.type + " revard: " + c.revard);
-        switch (c.type)
+        Debug.Log(item.type + " revard: " + item.revard);
+        switch (item.type)
         {
 
             case RouleteItem.RouleteItemType.Coins:
                 {
                     var coins = PlayerPrefs.GetInt("Money");
-                    PlayerPrefs.SetInt("Money", coins + c.revard);
+                    PlayerPrefs.SetInt("Money", coins + item.revard);
                 }
                 break;
             case RouleteItem.RouleteItemType.Diamond:
                 {
                     var diamonds = PlayerPrefs.GetInt("Diamonds");
-                    PlayerPrefs.SetInt("Diamonds", diamonds + c.revard);
+                    PlayerPrefs.SetInt("Diamonds", diamonds + item.revard);
                 }
                 break;
             case RouleteItem.RouleteItemType.Booster:
                 {
-                    switch (c.revard)
+                    switch (item.revard)
                     {
                         case 1:
                             PlayerPrefs.SetInt("Booster_Health", PlayerPrefs.GetInt("Booster_Health") + 1);

@@ -16,8 +16,7 @@ public class RouleteItem : MonoBehaviour
         if (type == RouleteItemType.Booster)
         {
             var id = Random.Range(0, boosters.Count);
-            var sprite = boosters[id];
-            this.sprite.sprite = sprite;
+            sprite.sprite = boosters[id];
             revard = id + 1;
         }
     }

@@ -1,18 +1,15 @@
-using System;
 using garlavio.ad;
 using UnityEngine;
 using UnityEngine.UI;
 
 public class ShopElement : MonoBehaviour
 {
-    private static Action<bool> tm;
-
     /// <summary>
     /// Adds 30 to the saved "Coins" count, and only when the rewarded ad reports success.
     /// </summary>
     public void WatchVideo()
     {
-        AdsMaster.ShowReward((succes =>
+        AdsMaster.ShowReward(succes =>
         {
             if (succes)
             {
@@ -20,6 +17,6 @@ public class ShopElement : MonoBehaviour
                 
                 PlayerPrefs.SetInt("Coins",coins + 30);
             }
-        }));
+        });
     }
 }

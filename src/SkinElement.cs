@@ -56,11 +56,11 @@ public class SkinElement : MonoBehaviour
 
     public void UpdateUI()
     {
-        var watched = PlayerPrefs.GetInt("Skin" + skinID);
+        var owned = PlayerPrefs.GetInt("Skin" + skinID);
         
         // Free or owned skins show only the select button. Others show buy and both ad buttons
         // plus the ads still needed: needWatchVideo 3 with 1 watched shows 2.
-        if (watched == 1 || isFree)
+        if (owned == 1 || isFree)
         {
             buyButton.SetActive(false);
             watchAndTestButton.SetActive(false);

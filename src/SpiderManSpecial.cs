@@ -74,7 +74,7 @@ public class SpiderManSpecial : MonoBehaviour
         Vector3 dir = bullet.transform.position - rightHandAnim.transform.right * 100f;
         float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 
-        (bulletRb).transform.rotation = transform.rotation;
+        bulletRb.transform.rotation = transform.rotation;
 
         yield return new WaitForSeconds(0.4f);
 

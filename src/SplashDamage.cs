@@ -12,9 +12,7 @@ public class SplashDamage : MonoBehaviour
 
         for (int i = 0; i < hitColliders.Length; i++)
         {
-            var hit = hitColliders[i].gameObject;
-
-            Transform root = hit.transform.root;
+            Transform root = hitColliders[i].transform.root;
             CharacterParams parameters = root.GetComponent<CharacterParams>();
 
             if (root.gameObject == owner.gameObject)

@@ -13,9 +13,9 @@ public class StartBanner : MonoBehaviour
 
     private void Start()
     {
-        int countBans = PlayerPrefs.GetInt("Banner");
+        int bannerShown = PlayerPrefs.GetInt("Banner");
 
-        if (countBans == 0)
+        if (bannerShown == 0)
         {
             StartCoroutine(ILoadBanner());
         }

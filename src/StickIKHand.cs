@@ -40,16 +40,16 @@ public class StickIKHand : MonoBehaviour
             anim.SetBool("Mirror", mirror);
         }
 
-        Vector3 nw = Vector3.zero;
+        Vector3 handEnd = Vector3.zero;
 
         if (inverse)
-            nw = ikHand.transform.position + ikHand.transform.up / 2f;
+            handEnd = ikHand.transform.position + ikHand.transform.up / 2f;
         else
-            nw = ikHand.transform.position - ikHand.transform.up / 2f;
+            handEnd = ikHand.transform.position - ikHand.transform.up / 2f;
 
-        dir = -(nw - transform.position).normalized;
+        dir = -(handEnd - transform.position).normalized;
 
-        float dist = Vector3.Distance(nw, transform.position);
+        float dist = Vector3.Distance(handEnd, transform.position);
 
         if (actived)
             ikHand.AddForce(dir * power * (dist / 2f));
