@@ -82,8 +82,7 @@ public class CaseController : MonoBehaviour
     IEnumerator IOpenCase()
     {
         PlayerPrefs.SetInt("Cases", 0);
-        var time = System.DateTime.Now;
-        PlayerPrefs.SetString("LastCaseDate", time.ToString());
+        PlayerPrefs.SetString("LastCaseDate", System.DateTime.Now.ToString());
         rouletePanel.GetComponent<RouleteController>().UpdateItems();
         casesPanel.Fade(0.1f);
         yield return new WaitForSeconds(0.5f);

@@ -282,10 +282,10 @@ public class CharacterController : MonoBehaviour
 		charParts.head.AddForce (Vector3.up * (jumpHeight * 2f) * power);
 		allowJump = false;
 		jumpDelay = 0;
-		GameObject _projGO;
-		_projGO = PoolManager.SpawnObject ((GameObject)Resources.Load ("Effects/Jump"));
-		_projGO.transform.position = charParts.head.position + Vector2.down * 2f;
-		_projGO.transform.eulerAngles = new Vector3 (-90, 0, 0);
+		GameObject _jumpEffect;
+		_jumpEffect = PoolManager.SpawnObject ((GameObject)Resources.Load ("Effects/Jump"));
+		_jumpEffect.transform.position = charParts.head.position + Vector2.down * 2f;
+		_jumpEffect.transform.eulerAngles = new Vector3 (-90, 0, 0);
 	}
 
 	//Задержка на прыжок
@@ -295,10 +295,10 @@ public class CharacterController : MonoBehaviour
 			charParts.head.AddForce (Vector3.up * jumpHeight * 2f);
 			allowJump = false;
 			jumpDelay = 0;
-			GameObject _projGO;
-			_projGO = PoolManager.SpawnObject ((GameObject)Resources.Load ("Effects/Jump"));
-			_projGO.transform.position = charParts.head.position + Vector2.down * 2f;
-			_projGO.transform.eulerAngles = new Vector3 (-90, 0, 0);
+			GameObject _jumpEffect;
+			_jumpEffect = PoolManager.SpawnObject ((GameObject)Resources.Load ("Effects/Jump"));
+			_jumpEffect.transform.position = charParts.head.position + Vector2.down * 2f;
+			_jumpEffect.transform.eulerAngles = new Vector3 (-90, 0, 0);
 		}
 	}
 

@@ -87,24 +87,24 @@ public class CharacterParams : MonoBehaviour
 	//Получить рандомное оружие
 	public void GetRandomWeapon ()
 	{
-		int _i = Random.Range (0, 5);
+		int _weaponIndex = Random.Range (0, 5);
 		string _weaponName = string.Empty;
-		if (_i == 0) {
+		if (_weaponIndex == 0) {
 			_weaponName = "AK47";
 		}
-		if (_i == 1) {
+		if (_weaponIndex == 1) {
 			_weaponName = "Minigun";
 		}
-		if (_i == 2) {
+		if (_weaponIndex == 2) {
 			_weaponName = "Revolver";
 		}
-		if (_i == 3) {
+		if (_weaponIndex == 3) {
 			_weaponName = "SniperRifle";
 		}
-		if (_i == 4) {
+		if (_weaponIndex == 4) {
 			_weaponName = "RocketLauncher";
 		}
-		GameObject _weapon = (GameObject)Instantiate (Resources.Load ("SingleWeapons/" + _weaponName), charParts.head.transform.position, Quaternion.identity);
+		Instantiate (Resources.Load ("SingleWeapons/" + _weaponName), charParts.head.transform.position, Quaternion.identity);
 	}
 
 	//Защитный пузырь

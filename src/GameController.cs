@@ -196,8 +196,7 @@ public class GameController : MonoBehaviour
             charParams.Clear();
             for (int i = 0; i < 4; i++)
             {
-                CharacterParams charParam = characters[i].GetComponent<CharacterParams>();
-                charParams.Add(charParam);
+                charParams.Add(characters[i].GetComponent<CharacterParams>());
             }
         }
         catch (Exception)
@@ -228,8 +227,7 @@ public class GameController : MonoBehaviour
         pauseButton.SetActive(false);
         for (int i = 0; i < 4; i++)
         {
-            CharacterParams charParam = charParams[i];
-            charParam.Reset();
+            charParams[i].Reset();
         }
     }
 
@@ -367,8 +365,7 @@ public class GameController : MonoBehaviour
 
         for (int i = 0; i < 4; i++)
         {
-            CharacterParams charParams = this.charParams[i];
-            charParams.Reset();
+            charParams[i].Reset();
         }
 
         yield return new WaitForSeconds(1f);

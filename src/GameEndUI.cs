@@ -28,7 +28,7 @@ public class GameEndUI : MonoBehaviour {
     [SerializeField] private Color loseColor;
     [SerializeField] private Color drawColor;
     
-    private int doubleState=0;
+    private int moneyMultiplier=0;
 
     private void Awake()
     {
@@ -40,19 +40,19 @@ public class GameEndUI : MonoBehaviour {
         switch (state)
         {
             case 0:
-                doubleState = 2;
+                moneyMultiplier = 2;
                 xxButton.SetActive(true);
                 xxxButton.SetActive(false);
                 xxxxButton.SetActive(false);
                 break;
             case 1:
-                doubleState = 3;
+                moneyMultiplier = 3;
                 xxButton.SetActive(false);
                 xxxButton.SetActive(true);
                 xxxxButton.SetActive(false);
                 break;
             case 2:
-                doubleState = 4;
+                moneyMultiplier = 4;
                 xxButton.SetActive(false);
                 xxxButton.SetActive(false);
                 xxxxButton.SetActive(true);
@@ -107,14 +107,14 @@ public class GameEndUI : MonoBehaviour {
 
         }
         fadeGroup.UnFade();
-        float minutes = GameController.instance.gameTime;
-        gameTime.text = string.Format("{0}:{1:00}", (int)minutes / 60, (int)minutes % 60);
+        float seconds = GameController.instance.gameTime;
+        gameTime.text = string.Format("{0}:{1:00}", (int)seconds / 60, (int)seconds % 60);
 
-        Nickname killer = GameController.instance.lastAlived.GetComponent<Nickname>();
+        Nickname winner = GameController.instance.lastAlived.GetComponent<Nickname>();
         bool isWin = false;
 
         //Check and ready win panel
-        if (killer.nickName == GameController.instance.player.GetComponent<Nickname>().nickName) {
+        if (winner.nickName == GameController.instance.player.GetComponent<Nickname>().nickName) {
 	        int aliveChars=0;
 	        for(int i=0;i!=4;i++) {
 	        	CharacterParams charParams = GameController.instance.charParams[i];
@@ -145,10 +145,10 @@ public class GameEndUI : MonoBehaviour {
             youLose.SetActive(true);
             nickNameBackground.color = loseColor;
         }
-        whoWin.text = killer.nickName;
+        whoWin.text = winner.nickName;
 
 
-        int getedMoney = killer.kills;
+        int getedMoney = winner.kills;
         getedMoney *= 12;
         getedMoney += 12;
         score.text = getedMoney + "";
@@ -163,7 +163,7 @@ public class GameEndUI : MonoBehaviour {
             PlayerPrefs.SetInt("Quest6", PlayerPrefs.GetInt("Quest6") + 1);
             PlayerPrefs.SetInt("Quest7", PlayerPrefs.GetInt("Quest7") + 1);
             
-            switch (killer.kills)
+            switch (winner.kills)
             {
                 case 0: starsFilled.fillAmount = 0.33f;
                     break;
@@ -222,13 +222,13 @@ public class GameEndUI : MonoBehaviour {
                     xxxButton.SetActive(false);
                     xxxxButton.SetActive(false);
                     
-                    Nickname killer = GameController.instance.lastAlived.GetComponent<Nickname>();
-                    int getedMoney = killer.kills;
+                    Nickname winner = GameController.instance.lastAlived.GetComponent<Nickname>();
+                    int getedMoney = winner.kills;
                     getedMoney *= 12;
                     getedMoney += 12;
-                    getedMoney *= doubleState;
+                    getedMoney *= moneyMultiplier;
                     score.text = getedMoney + "";
-                    PlayerPrefs.SetInt("Money",PlayerPrefs.GetInt("Money") + getedMoney - getedMoney / doubleState);
+                    PlayerPrefs.SetInt("Money",PlayerPrefs.GetInt("Money") + getedMoney - getedMoney / moneyMultiplier);
                     PlayerPrefs.SetInt("MutlMoney",PlayerPrefs.GetInt("MutlMoney")+1);
 
                     if (PlayerPrefs.GetInt("MutlMoney") > 9)

@@ -83,8 +83,8 @@ public class MPGame : Photon.MonoBehaviour
                 pars[0] = 4 - i;
                 var bot = PhotonNetwork.Instantiate("MPBot", new Vector3(0f, 10 + PhotonNetwork.countOfPlayers * 5), Quaternion.identity, 0, pars);
                 characters.Add(bot);
-                var CC = bot.GetComponent<CharacterColor>();
-                if (CC != null)
+                var characterColor = bot.GetComponent<CharacterColor>();
+                if (characterColor != null)
                 {
                     // The colour index is the seat number minus one, so seats 4..2 use colours
                     // 3..1.
@@ -297,8 +297,7 @@ public class MPGame : Photon.MonoBehaviour
             var p = charParams[i];
             if (p != null)
             {
-                MPPhysicsController c = p.GetComponent<MPPhysicsController>();
-                c.DisablePhysics();
+                p.GetComponent<MPPhysicsController>().DisablePhysics();
             }
         }
 
@@ -418,26 +417,26 @@ public class MPGame : Photon.MonoBehaviour
     /// </summary>
     public void PlayersState(bool actived, int levelID = 0)
     {
-        var characters = GameObject.FindGameObjectsWithTag("Player");
+        var fighters = GameObject.FindGameObjectsWithTag("Player");
         if (!actived)
         {
-            for (int i = 0; i < characters.Length; i++)
+            for (int i = 0; i < fighters.Length; i++)
             {
-                MPPhysicsController physx = characters[i].GetComponent<MPPhysicsController>();
+                MPPhysicsController physx = fighters[i].GetComponent<MPPhysicsController>();
                 physx.DisablePhysics();
                 var id = PhotonNetwork.playerList[i].ID;
                 Vector3 pos = currentLevel.spawnPoints[id].position;
                 physx.Move(pos);
-                characters[i].GetComponent<CharacterParts>().Reset();
+                fighters[i].GetComponent<CharacterParts>().Reset();
             }
         }
         else
         {
-            for (int i = 0; i < characters.Length; i++)
+            for (int i = 0; i < fighters.Length; i++)
             {
-                MPPhysicsController physx = characters[i].GetComponent<MPPhysicsController>();
+                MPPhysicsController physx = fighters[i].GetComponent<MPPhysicsController>();
                 physx.EnablePhysics();
-                characters[i].GetComponent<CharacterParts>().StopReset();
+                fighters[i].GetComponent<CharacterParts>().StopReset();
             }
         }
     }

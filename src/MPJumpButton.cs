@@ -13,13 +13,11 @@ public class MPJumpButton : EventTrigger
     {
         if (MPGame.instance != null)
         {
-            var player = MPGame.instance.player;
-            characterController = player.GetComponent<MPCharacterController>();
+            characterController = MPGame.instance.player.GetComponent<MPCharacterController>();
         }
         else
         {
-            var player = MPLobby.instance.player;
-            characterController = player.GetComponent<MPCharacterController>();
+            characterController = MPLobby.instance.player.GetComponent<MPCharacterController>();
         }
     }
 
@@ -30,13 +28,11 @@ public class MPJumpButton : EventTrigger
         {
             if (MPGame.instance != null)
             {
-                var player = MPGame.instance.player;
-                characterController = player.GetComponent<MPCharacterController>();
+                characterController = MPGame.instance.player.GetComponent<MPCharacterController>();
             }
             else
             {
-                var player = MPLobby.instance.player;
-                characterController = player.GetComponent<MPCharacterController>();
+                characterController = MPLobby.instance.player.GetComponent<MPCharacterController>();
             }
         }
         characterController.DelayJump();

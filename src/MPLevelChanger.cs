@@ -67,7 +67,6 @@ public class MPLevelChanger : MonoBehaviour
 
 
         var player = MPGame.instance.player;
-        MPPhysicsController c = player.GetComponent<MPPhysicsController>();
         player.GetComponent<CharacterParts>().Reset();
         
         StartCoroutine(IChangeLevel(newLevel));

@@ -165,7 +165,7 @@ public class MPMainMenu : MonoBehaviour, IPunCallbacks
         {
             IsOpen = true,
             IsVisible = true,
-            MaxPlayers = 4,
+            MaxPlayers = (byte)maxPlayers,
             PublishUserId = true,
             CustomRoomPropertiesForLobby = new string[] { "game" },
             CustomRoomProperties = new Hashtable() { { "game", "stickman3" } }

@@ -67,7 +67,6 @@ public class MPNickname : Photon.MonoBehaviour
     public void Reset()
     {
         textMesh.text = nickName;
-        textMesh.text = nickName;
         if (charController.isAI || !photonView.isMine)
         {
             textMesh.color = Color.red;

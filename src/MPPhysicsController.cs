@@ -102,18 +102,15 @@ public class MPPhysicsController : PhysicsController
 
         if (!actived)
         {
-            // ph is this same component.
-            var ph = gameObject.GetComponent<MPPhysicsController>();
-            ph.DisablePhysics();
+            DisablePhysics();
             Debug.Log("Player ID " + index);
             var newPos = MPGame.instance.currentLevel.spawnPoints[index - 1].position;
-            ph.Move(newPos);
+            Move(newPos);
             gameObject.GetComponent<CharacterParts>().Reset();
         }
         else
         {
-            var ph = gameObject.GetComponent<MPPhysicsController>();
-            ph.EnablePhysics();
+            EnablePhysics();
             gameObject.GetComponent<CharacterParts>().StopReset();
         }
     }

@@ -9,10 +9,10 @@ public class MPPickupTrigger : MonoBehaviour
     {
         if (((1 << collision.gameObject.layer) & triggerMask) != 0)
         {
-            var damaged = collision.gameObject.transform.root.GetComponent<MPCharacterParams>();
-            if (damaged != null)
+            var characterParams = collision.gameObject.transform.root.GetComponent<MPCharacterParams>();
+            if (characterParams != null)
             {
-                if (damaged.isDeath)
+                if (characterParams.isDeath)
                 {
                     return;
                 }

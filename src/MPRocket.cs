@@ -24,8 +24,8 @@ public class MPRocket : MonoBehaviour
                 explodeable.explode();
             }
 
-            var c = item.gameObject.transform.root;
-            CharacterParams damagedParams = c.GetComponent<CharacterParams>();
+            var root = item.gameObject.transform.root;
+            CharacterParams damagedParams = root.GetComponent<CharacterParams>();
             if (damagedParams != null && hurt.Add(damagedParams))
             {
                 damagedParams.Damage(10, owner);
@@ -35,7 +35,7 @@ public class MPRocket : MonoBehaviour
                 effect.transform.position = item.transform.position;
 
                 var main = effect.GetComponent<ParticleSystem>().main;
-                main.startColor = c.GetComponent<CharacterColor>().characterColor;
+                main.startColor = root.GetComponent<CharacterColor>().characterColor;
                 
             }
         }

@@ -100,9 +100,9 @@ public class MPRocketLauncher : Weapon
 		GetComponent<Rigidbody2D>().AddForce(Vector2.up * 7000);
 		GetComponent<Rigidbody2D>().AddTorque(5000);
 
-		var w = owner.transform.root.GetComponent<CharacterWeapons>();
-		w.weapon = null;
-		w.usedWeapon = false;
+		var weapons = owner.transform.root.GetComponent<CharacterWeapons>();
+		weapons.weapon = null;
+		weapons.usedWeapon = false;
 
 		allowPickUp = true;
 		used = false;

@@ -22,10 +22,9 @@ public class Nickname : MonoBehaviour
         textMesh.anchor = TextAnchor.MiddleCenter;
         if (charController.isAI)
         {
-            TextAsset bindata = (TextAsset)Resources.Load("Nicknames");
+            TextAsset nicknames = (TextAsset)Resources.Load("Nicknames");
             
-            string text = bindata.text;
-            string[] lines = text.Split('\n');
+            string[] lines = nicknames.text.Split('\n');
             nickName = lines[UnityEngine.Random.Range(0, lines.Length)];
             textMesh.color = Color.red;
         }
@@ -55,10 +54,10 @@ public class Nickname : MonoBehaviour
 
     public void UpdateNickname()
     {
-        string nn = PlayerPrefs.GetString("Nickname");
-        nickName = nn;
-        Debug.Log("Update nickname " + nn);
-        textMesh.text = nn;
+        string savedNickname = PlayerPrefs.GetString("Nickname");
+        nickName = savedNickname;
+        Debug.Log("Update nickname " + savedNickname);
+        textMesh.text = savedNickname;
     }
 
     public void Reset()

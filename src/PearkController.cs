@@ -14,7 +14,7 @@ public class PearkController : MonoBehaviour
     }
     
     /// <summary>
-    /// Makes every listed power-up usable again for a new round without touching the counts.
+    /// Makes every listed power-up usable again for a new round and reloads each saved count.
     /// </summary>
     public void ResetPearks()
     {

@@ -8,8 +8,8 @@ public class PickupTrigger : MonoBehaviour
     {
         if(((1 << collision.gameObject.layer) & triggerMask) != 0)
         {
-            CharacterParams parms = collision.gameObject.transform.root.GetComponent<CharacterParams>();
-            if (parms != null && parms.isDeath) return;
+            CharacterParams characterParams = collision.gameObject.transform.root.GetComponent<CharacterParams>();
+            if (characterParams != null && characterParams.isDeath) return;
             weapon.OnTrigger(collision.gameObject.transform.root.gameObject);
         }
     }

@@ -11,10 +11,10 @@ public class PlayersCount : MonoBehaviour
     private void Awake()
     {
         label = GetComponent<Text>();
-        StartCoroutine(GetPlayerList());
+        StartCoroutine(IShowPlayersCount());
     }
 
-    private IEnumerator GetPlayerList()
+    private IEnumerator IShowPlayersCount()
     {
         while (true)
         {

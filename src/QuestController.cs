@@ -31,8 +31,8 @@ public class QuestController : MonoBehaviour
     {
         var currentTime = System.DateTime.Now;
         var lastTime = System.DateTime.Parse(PlayerPrefs.GetString("LastQuestsDate"));
-        var dif = currentTime - lastTime;
-        if ((currentTime - lastTime).Days >= 1)
+        var elapsed = currentTime - lastTime;
+        if (elapsed.Days >= 1)
         {
             PlayerPrefs.SetString("LastQuestsDate", currentTime.ToString());
             for (int i = 0; i < questsItems.Count; i++)
@@ -40,6 +40,6 @@ public class QuestController : MonoBehaviour
                 questsItems[i].Revoke();
 			}
         }
-        nextQuestLabel.text = "Next after " + (23 - dif.Hours) + ":" + (59 - dif.Minutes) + ":" + (59 - dif.Seconds);
+        nextQuestLabel.text = "Next after " + (23 - elapsed.Hours) + ":" + (59 - elapsed.Minutes) + ":" + (59 - elapsed.Seconds);
     }
 }
