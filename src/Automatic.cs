@@ -63,7 +63,7 @@ public class Automatic : Weapon
             parentRb.AddForce(((transform.localScale.x > 0 ? -transform.right : transform.right) + Vector3.up) * recoil);
         }
         Vector3 dir = bullet.transform.position - transform.right * bulletSpeed;
-        float angle = Mathf.Atan2(dir.y, dir.x) * 57.29578f;
+        float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
         Debug.Log(transform.rotation);
         bulletRb.transform.rotation = transform.rotation;
     }

@@ -20,7 +20,7 @@ public class Turret : MonoBehaviour
         {
             Vector3 dir = target.position - transform.position;
             dir.Normalize();
-            float angle = Mathf.Atan2(dir.y, dir.x) * 57.29578f;
+            float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
             transform.rotation = Quaternion.Euler(0, 0, angle - 90);
             transform.rotation *= Quaternion.Euler(0, 0, 180);
             timerToShoot += Time.fixedUnscaledDeltaTime;
@@ -52,7 +52,7 @@ public class Turret : MonoBehaviour
             bulletRb.AddForce(shootingPos.up * bulletSpeed);
         }
         Vector3 dir = transform.localScale.x > 0 ? -shootingPos.up : shootingPos.up;
-        float angle = Mathf.Atan2(dir.y, dir.x) * 57.29578f;
+        float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
         bulletRb.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
     }
 

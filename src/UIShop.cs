@@ -540,7 +540,7 @@ public class UIShop : MonoBehaviour
 
     public void Update()
     {
-        selector.transform.localPosition = Vector3.Lerp(selector.transform.localPosition, new Vector3(-38 - -247 * selectorID, 230, 0), Time.deltaTime * 10f);
+        selector.transform.localPosition = Vector3.Lerp(selector.transform.localPosition, new Vector3(-38 + 247 * selectorID, 230, 0), Time.deltaTime * 10f);
 
         skins.transform.localPosition = Vector3.Lerp(skins.transform.localPosition, new Vector3(1103 + (-247 * selection), 0, 0), Time.deltaTime * 10);
         heads.transform.localPosition = Vector3.Lerp(heads.transform.localPosition, new Vector3(1103 + (-247 * selection), 0, 0), Time.deltaTime * 10);

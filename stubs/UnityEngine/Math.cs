@@ -201,7 +201,7 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
+        public const float Rad2Deg = 57.29578f;
         public const float Infinity = float.PositiveInfinity;
         public const float Epsilon = float.Epsilon;
 
