@@ -175,7 +175,7 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Re the spawn player.
+    /// Respawns the player.
     /// </summary>
     public void ReSpawnPlayer()
     {
@@ -232,7 +232,7 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Mains the menu.
+    /// Moves the player back above the menu level and refreshes the stats.
     /// </summary>
     public void MainMenu()
     {
@@ -539,7 +539,7 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Uns the pause.
+    /// Ends the pause.
     /// </summary>
     public void UnPause()
     {
