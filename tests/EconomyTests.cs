@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs J11-J16 (shop, wardrobe shop, garderobe, roulette, cases, quests) from the program's start.</summary>
+/// <summary>Shop, wardrobe shop, garderobe, roulette, cases and quests from the program's start.</summary>
 public class EconomyTests
 {
     static GameObject Go(string name) => Engine.Objects.First(o => o != null && o.name == name);
@@ -33,7 +33,7 @@ public class EconomyTests
     static void SetHoursAgo(string dateKey, double hours) => PlayerPrefs.SetString(dateKey, DateTime.Now.AddHours(-hours).ToString());
 
     [Fact]
-    public void J11_SkinShopBuysWithMoneyUnlocksAfterVideosAndSelects()
+    public void SkinShopBuysWithMoneyUnlocksAfterVideosAndSelects()
     {
         Boot.Start(); Debug.Echo = false; Engine.Run(2);
         Open("ShopButton");
@@ -68,7 +68,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J11_WatchAndTestPlaysOneRoundInThatSkinThenReturnsToShopWithSkin0()
+    public void WatchAndTestPlaysOneRoundInThatSkinThenReturnsToShopWithSkin0()
     {
         Boot.Start(); Debug.Echo = false; Engine.Run(2);
         Click("NicknameOkButton");
@@ -90,7 +90,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J12_WardrobeBuyWithTooFewCoinsOpensGetCoinsWhoseVideoGives300()
+    public void WardrobeBuyWithTooFewCoinsOpensGetCoinsWhoseVideoGives300()
     {
         Boot.Start(); Debug.Echo = false; Engine.Run(2);
         Open("GetCoinsClose");
@@ -137,7 +137,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J13_GarderobeChoicesAreSavedAndShownOnThePlayer()
+    public void GarderobeChoicesAreSavedAndShownOnThePlayer()
     {
         Boot.Start(); Debug.Echo = false; Engine.Run(2);
         Click("NicknameOkButton");
@@ -162,7 +162,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J14_RouletteSpinsWithFreeCaseForCoinsOrAfterAdGivingPrizesInTurn()
+    public void RouletteSpinsWithFreeCaseForCoinsOrAfterAdGivingPrizesInTurn()
     {
         Boot.Start(); Debug.Echo = false; Engine.Run(2);
         Open("RouletteButton");
@@ -202,7 +202,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J15_FreeCaseSpinsTheRouletteAndTheNextComesSixHoursLater()
+    public void FreeCaseSpinsTheRouletteAndTheNextComesSixHoursLater()
     {
         Boot.Start(); Debug.Echo = false; Engine.Run(2);
         PlayerPrefs.SetInt("Money", 0);
@@ -239,7 +239,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J16_QuestsShowProgressAndPayCoinsOrDiamondsOnceWhenDone()
+    public void QuestsShowProgressAndPayCoinsOrDiamondsOnceWhenDone()
     {
         Boot.Start(); Debug.Echo = false; Engine.Run(2);
         PlayerPrefs.SetInt("Money", 0);

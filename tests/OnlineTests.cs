@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using Ads = cdi.ad.AdsMaster;
 
-/// <summary>J24-J30: online play from the program's start on the Photon stand-in; PhotonServer plays the other player.</summary>
+/// <summary>Online play from the program's start on the Photon stand-in; PhotonServer plays the other player.</summary>
 public class OnlineTests
 {
     static string Scene => SceneManager.GetActiveScene().name;
@@ -18,7 +18,7 @@ public class OnlineTests
 
     static void NoErrors() => Assert.True(Debug.Errors.Count == 0, string.Join(" | ", Debug.Errors));
 
-    /// <summary>The program's start up to the main menu, its start banner (J22, over HTTP) marked as shown already.</summary>
+    /// <summary>The program's start up to the main menu, its start banner (downloaded over HTTP) marked as shown already.</summary>
     static void Start()
     {
         Boot.Start();

@@ -15,7 +15,7 @@ using UnityEngine.UI;
 using Xunit;
 using Ads = cdi.ad.AdsMaster;
 
-/// <summary>J20-J23: Google Play, ads, the start banner and screenshots, from the program's start.</summary>
+/// <summary>Google Play, ads, the start banner and screenshots, from the program's start.</summary>
 public class ServicesTests
 {
     static void Start()

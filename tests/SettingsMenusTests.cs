@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs J17 (settings), J18 (menus), J19 (screen pieces) and J31 (small public pieces) from the program's start.</summary>
+/// <summary>Settings, menus, screen pieces and small public pieces from the program's start.</summary>
 public class SettingsMenusTests
 {
     static GameObject Go(string name) => Engine.Objects.Last(g => g.name == name);

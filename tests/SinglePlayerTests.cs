@@ -1,4 +1,4 @@
-// Single player (MainMenu_2), jobs J1-J10: each test starts the program and plays through the host's scenes.
+// Single player (MainMenu_2): each test starts the program and plays through the host's scenes.
 using System.Linq;
 using SmartLocalization;
 using UnityEngine;
@@ -20,7 +20,7 @@ public class SinglePlayerTests
     static int Active<T>() where T : Object => Object.FindObjectsOfType<T>().Length;
 
     /// <summary>Lets the Preloader load MainMenu_2 with these prefs set first. The start banner has no server here
-    /// (its download is J22's), so it is marked as already shown.</summary>
+    /// (its download has its own test), so it is marked as already shown.</summary>
     static void Launch(params (string key, int value)[] prefs)
     {
         foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
@@ -58,7 +58,7 @@ public class SinglePlayerTests
     }
 
     [Fact]
-    public void J1_FirstLaunchSetsDefaultsOpensNicknameAndGrantsCoins_LaterLaunchRespawns()
+    public void FirstLaunchSetsDefaultsOpensNicknameAndGrantsCoins_LaterLaunchRespawns()
     {
         Boot.Start(); Debug.Echo = false;
         Launch();
@@ -82,7 +82,7 @@ public class SinglePlayerTests
     }
 
     [Fact]
-    public void J2_NicknameEditorSavesNameAndRespawnsUnderIt_EmptyNameShowsPlayer()
+    public void NicknameEditorSavesNameAndRespawnsUnderIt_EmptyNameShowsPlayer()
     {
         Boot.Start(); Debug.Echo = false;
         Launch();
@@ -109,7 +109,7 @@ public class SinglePlayerTests
     }
 
     [Fact]
-    public void J3_RoundAgainstBots_SearchCountdownClockThenWinnerAndEndPanel()
+    public void RoundAgainstBots_SearchCountdownClockThenWinnerAndEndPanel()
     {
         Boot.Start(); Debug.Echo = false;
         Launch();
@@ -143,7 +143,7 @@ public class SinglePlayerTests
     }
 
     [Fact]
-    public void J4_RoundResult_WinPaysKillsStarsUnlocksQuests_AdMultiplies_NextLevelAndMenu()
+    public void RoundResult_WinPaysKillsStarsUnlocksQuests_AdMultiplies_NextLevelAndMenu()
     {
         Boot.Start(); Debug.Echo = false;
         Launch(("MutlMoney", 3));
@@ -223,7 +223,7 @@ public class SinglePlayerTests
     }
 
     [Fact]
-    public void J5_LevelButtonsUnlockAfterTheLevelBeforeIsWon_ClickStartsThatLevel_OldListOpensOpenedLevels()
+    public void LevelButtonsUnlockAfterTheLevelBeforeIsWon_ClickStartsThatLevel_OldListOpensOpenedLevels()
     {
         Boot.Start(); Debug.Echo = false;
         Launch();
@@ -254,7 +254,7 @@ public class SinglePlayerTests
     }
 
     [Fact]
-    public void J6_EliteModePlaysTenRoundsThroughEveryLevelThenPaysDiamonds()
+    public void EliteModePlaysTenRoundsThroughEveryLevelThenPaysDiamonds()
     {
         Boot.Start(); Debug.Echo = false;
         Launch();
@@ -283,7 +283,7 @@ public class SinglePlayerTests
     }
 
     [Fact]
-    public void J7_EscapePausesAndResumes_StopReturnsToMenuLevel_KeyORespawns()
+    public void EscapePausesAndResumes_StopReturnsToMenuLevel_KeyORespawns()
     {
         Boot.Start(); Debug.Echo = false;
         Launch();
@@ -321,7 +321,7 @@ public class SinglePlayerTests
     }
 
     [Fact]
-    public void J8_Fighting_BotsTargetNearestLiving_JoysticksMoveAndAim_JumpAfterLanding_FistsHurtAndKill()
+    public void Fighting_BotsTargetNearestLiving_JoysticksMoveAndAim_JumpAfterLanding_FistsHurtAndKill()
     {
         Boot.Start(); Debug.Echo = false;
         Launch();
@@ -385,7 +385,7 @@ public class SinglePlayerTests
     }
 
     [Fact]
-    public void J9_GunPickedUpShootsBulletsThatHitFor25InTargetColour_HitFighterDropsIt_PropsBreak()
+    public void GunPickedUpShootsBulletsThatHitFor25InTargetColour_HitFighterDropsIt_PropsBreak()
     {
         Boot.Start(); Debug.Echo = false;
         Launch();
@@ -529,7 +529,7 @@ public class SinglePlayerTests
     }
 
     [Fact]
-    public void J10_PerksSpendBoosterCountsOncePerRound_ShieldHealWeapon_CountedByQuests()
+    public void PerksSpendBoosterCountsOncePerRound_ShieldHealWeapon_CountedByQuests()
     {
         Boot.Start(); Debug.Echo = false;
         Launch(("Booster_Shield", 2), ("Booster_Health", 1), ("Booster_RandomWeapon", 1));
