@@ -27,12 +27,12 @@ public class BodyPart : MonoBehaviour
         {
             return;
         }
-        int layer = 1 << collision.gameObject.layer;
-        if ((layer & charParams.worldLayers) != 0)
+        int layerBit = 1 << collision.gameObject.layer;
+        if ((layerBit & charParams.worldLayers) != 0)
         {
             charController.allowJump = true;
         }
-        if (endlessDamage && (layer & charParams.damagedLayers) != 0)
+        if (endlessDamage && (layerBit & charParams.damagedLayers) != 0)
         {
             Transform other = collision.gameObject.transform.root;
             CharacterParams otherParams = other.GetComponent<CharacterParams>();
