@@ -32,7 +32,7 @@ public class MPBullet : Photon.MonoBehaviour
 				var hurted = collision.gameObject.transform.root;
 
 				hurted.GetComponent<MPCharacterParams>().Damage(25, idOwner);
-				photonView.RPC("RPCSpawnHitEffect", PhotonTargets.All, collision.contacts[0].point, collision.gameObject.transform.root.GetComponent<PhotonView>().viewID);
+				photonView.RPC("RPCSpawnHitEffect", PhotonTargets.All, collision.contacts[0].point, hurted.GetComponent<PhotonView>().viewID);
 			}
 
         }

@@ -88,7 +88,7 @@ public class MPGame : Photon.MonoBehaviour
                 {
                     // The colour index is the seat number minus one, so seats 4..2 use colours
                     // 3..1.
-                    bot.GetComponent<CharacterColor>().SetColor(((int)pars[0]) - 1);
+                    characterColor.SetColor(((int)pars[0]) - 1);
                 }
             }
         }
